@@ -1,0 +1,20 @@
+using UnityEngine;
+
+public class ParticleAutoDestruct : MonoBehaviour {
+
+	// Use this for initialization
+	void Start () {
+	
+	}
+	
+	// Update is called once per frame
+	void Update () {
+		if(particleSystem != null)
+		{
+			if(particleSystem.particleCount == 0)
+			{
+				GameObject.Destroy(this.gameObject);
+			}
+		}
+	}
+}

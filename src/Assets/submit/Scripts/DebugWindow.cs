@@ -1,0 +1,7 @@
+using UnityEngine;
+
+namespace submit{
+public class DebugWindow : MonoBehaviour {
+	
+}
+}
