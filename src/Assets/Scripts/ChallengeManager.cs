@@ -149,6 +149,7 @@ namespace zalreren
         {
             nowStageLevel = nowSelectStage;
             roomToClear = nowStageLevel.stageLength;
+            availableGimmicks.Clear();
 
             for (int i = 0; i < nowStageLevel.gimmickKind.Length; i++)
             {

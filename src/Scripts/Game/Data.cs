@@ -43,18 +43,6 @@ namespace zalreren
 
 
 
-	//調べてる部屋の中にあるギミックのステータス
-	public enum eStageState
-	{
-		Setup,
-		Play,
-		CharaAnimOut,
-		CharaAnimMovingIn,
-		CharaAnimIn,
-		Move,
-		GameOver
-	};
-
 	//ギミックのステータス
 	public enum eGimmickState{
 		Wait,

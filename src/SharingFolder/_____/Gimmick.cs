@@ -1,5 +1,4 @@
 using UnityEngine;
-using Sound;
 
 namespace zalreren
 {
@@ -117,7 +116,7 @@ namespace zalreren
 			// 制限時間の判定を行う
 			if (playTime.IsTimeUp()) {
 				// 残りの制限時間チェック。0になったらゲームオーバーにして終わり
-                Sound.BGM.fadeOutPrepare("m01_stage_arabian_intro_loop_sus", SystemManager.Instance.VOL_BGM_STAGE);
+                Sound.BGM.fadeOutPrepare("m01_stage_arabian_intro_loop_sus", SystemManager.Instance.VOL_BGM_STAGE, 0.0f, 1.0f);
                 Sound.SE.playSE("ui_telop_result_bad_my_b_01", SystemManager.Instance.VOL_SE_RESULT_FAIL);
                 Sound.SE.playSE("j_miss_arabian");
 

@@ -305,7 +305,7 @@ namespace zalreren
                     break;
                 case eStageState.CharaAnimIn:
                     
-                   if(SingletonMonoBehaviour<Player>.Instance.state == Player.eState.WAIT)
+                   if(SingletonMonoBehaviour<Player>.Instance.state == Player.eState.Wait)
                    {
                        state = eStageState.Setup;
                    }

@@ -6,7 +6,7 @@ namespace submit
 public class subHelpManager : SingletonMonoBehaviour<subHelpManager>
 {
     public GameObject HelpGUI;
-    public subCreditWindow guiWindow;
+    public subHelpWindow guiWindow;
 
     [SerializeField]
     private float appearTime = 0.2f;
