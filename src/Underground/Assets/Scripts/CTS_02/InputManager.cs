@@ -98,6 +98,9 @@ namespace zalreren
 			oldTouchOn = touchOn;
 			
 			
+			//初めてタッチした時はスタート地点とフリック方向を初期化
+			if(touchDown){ startPos = GetRayPos(); flickDir = Vector3.zero; }
+
 			//フリック入力（方向取得）
 			if (touchOn) {
 				
