@@ -19,6 +19,7 @@ public static class Host
 	static int urlsSeen;
 	static string popupSeen;
 	static TouchScreenKeyboard keyboardSeen;
+	static bool focusSeen;
 
 	public static void Start(string prefsPath = null)
 	{
@@ -31,7 +32,7 @@ public static class Host
 		PopupUtility.shown = null;
 		PopupUtility.result = PopupUtility.RESULT.NONE;
 		TwitterUtility.tweets.Clear();
-		tweetsSeen = 0; urlsSeen = 0; popupSeen = null; keyboardSeen = null;
+		tweetsSeen = 0; urlsSeen = 0; popupSeen = null; keyboardSeen = null; focusSeen = false;
 		Scenes.Register();
 		Engine.LoadScene(Scenes.Logo);
 	}
@@ -43,7 +44,17 @@ public static class Host
 
 	public static void Frames(int n)
 	{
-		for (int i = 0; i < n; i++) Engine.Tick(Step);
+		for (int i = 0; i < n; i++)
+		{
+			int before = AudioSource.started.Count;
+			Engine.Tick(Step);
+			// an SE started while the SE manager is system-muted (headphones out ...) is not heard
+			if (AudioSource.started.Count > before)
+			{
+				SEManager se = Find<SEManager>();
+				if (se != null && se.GetSystemMute()) AudioSource.started.RemoveRange(before, AudioSource.started.Count - before);
+			}
+		}
 	}
 
 	public static void Wait(float seconds)
@@ -134,20 +145,24 @@ public static class Host
 					Application.platform = p == "ios" ? RuntimePlatform.IPhonePlayer : p == "android" ? RuntimePlatform.Android : RuntimePlatform.WindowsPlayer;
 					break;
 				}
+				// the device state: two frames run after it (one for the plug-in poll, one for the volumes), so the status shows the game's answer
 				case "headphones":
 					MusicPlayerInterface.headPhonePlugged = w.Length > 1 && w[1].ToLowerInvariant() == "in";
+					Frames(2);
 					break;
 				case "music":
 					MusicPlayerInterface.musicPlaying = w.Length > 1 && w[1].ToLowerInvariant() == "on";
+					Frames(2);
 					break;
 				case "osvolume":
 					MusicPlayerInterface.osVolume = F(w, 1, 1f);
+					Frames(2);
 					break;
 				case "android":
 				{
 					GameObject env = GameObject.Find("SoundEnvInterface");
 					if (env == null) sb.AppendLine("android: no SoundEnvInterface");
-					else if (w.Length > 1) env.SendMessage(w[1]);
+					else if (w.Length > 1) { env.SendMessage(w[1]); Frames(1); }
 					break;
 				}
 				case "app":
@@ -285,6 +300,10 @@ public static class Host
 		for (; urlsSeen < urls.Count; urlsSeen++) sb.AppendLine("url: " + urls[urlsSeen]);
 		if (PopupUtility.shown != null && PopupUtility.shown != popupSeen) sb.AppendLine("popup: " + OneLine(PopupUtility.shown));
 		popupSeen = PopupUtility.shown;
+		// Android's audio focus (the AndroidInterface bridge), when it changes on an Android device
+		if (Application.platform == RuntimePlatform.Android && AndroidInterface.hasFocus != focusSeen)
+			sb.AppendLine("audiofocus: " + (AndroidInterface.hasFocus ? "taken" : "given up"));
+		if (Application.platform == RuntimePlatform.Android) focusSeen = AndroidInterface.hasFocus;
 		var kb = TouchScreenKeyboard.current;
 		if (kb != null && kb.active && kb != keyboardSeen) sb.AppendLine("keyboard: " + OneLine(kb.text));
 		keyboardSeen = kb != null && kb.active ? kb : null;
@@ -340,6 +359,8 @@ public static class Host
 	static string Bgm()
 	{
 		var l = new List<string>();
+		BGMManager bgm = Find<BGMManager>();
+		if (bgm != null && bgm.GetSystemMute()) return "-";	// muted by the device (its volume follows at the next frame)
 		foreach (AudioSource a in UnityEngine.Object.FindObjectsOfType<AudioSource>())
 			if (a.isPlaying && a.volume > 0.001f && a.clip != null && Array.IndexOf(Scenes.BGMNames, a.clip.name) >= 0 && !l.Contains(a.clip.name)) l.Add(a.clip.name);
 		return l.Count == 0 ? "-" : string.Join(",", l);
