@@ -234,7 +234,9 @@ public static class Host
 		}
 		GameObject go = FindTarget(name);
 		if (go == null) { sb.AppendLine("no active object " + name); return false; }
-		Input.mousePosition = ToScreen(AimPoint(go));
+		Vector3 at = ToScreen(AimPoint(go));
+		if (at.x < 0 || at.y < 0 || at.x > UnityEngine.Screen.width || at.y > UnityEngine.Screen.height) { sb.AppendLine(name + " is off-screen"); return false; }
+		Input.mousePosition = at;
 		return true;
 	}
 
@@ -343,6 +345,8 @@ public static class Host
 		string r = v.ToString(format, Inv);
 		return r == "-0" ? "0" : r.StartsWith("-0") && r.Trim('-', '0', '.').Length == 0 ? r.Substring(1) : r;
 	}
+
+	static string Rgb(Color c) { return Fmt(c.r, "0.##") + "," + Fmt(c.g, "0.##") + "," + Fmt(c.b, "0.##"); }
 
 	static string Dash(string s) { return string.IsNullOrEmpty(s) ? "-" : s; }
 
@@ -465,7 +469,9 @@ public static class Host
 		UnityEngine.UI.Image img = g.GetComponent<UnityEngine.UI.Image>();
 		if (img != null) sb.Append(" image a=").Append(Fmt(img.color.a, "0.##"));
 		GUIText gt = g.GetComponent<GUIText>();
-		if (gt != null) sb.Append(" text=\"").Append(OneLine(gt.text)).Append('"');
+		if (gt != null) sb.Append(" text=\"").Append(OneLine(gt.text)).Append("\" rgb=").Append(Rgb(gt.color)).Append(" material=").Append(Rgb(gt.material.color));
+		Camera cam = g.GetComponent<Camera>();
+		if (cam != null) sb.Append(" rect=").Append(Fmt(cam.rect.x, "0.###")).Append(',').Append(Fmt(cam.rect.y, "0.###")).Append(',').Append(Fmt(cam.rect.width, "0.###")).Append(',').Append(Fmt(cam.rect.height, "0.###"));
 		GUINumber num = g.GetComponent<GUINumber>();
 		if (num != null) sb.Append(" number=").Append(Shown(num));
 		Animator an = g.GetComponent<Animator>();

@@ -76,7 +76,7 @@ namespace Tests
         public static string ClearToResult()
         {
             Assert.True(Clear());
-            return Play.Do("wait 0.5", "tap Room1", "wait 2");
+            return Play.Do("wait 0.5", "tap Player", "wait 2");
         }
 
         public static bool On(string path) { var go = Play.Go(path); return go != null && go.GetComponent<Collider>().enabled; }
@@ -105,7 +105,7 @@ namespace Tests
             Assert.True(Play.Go("Clear_GUI/StageClear").GetComponent<SpriteRenderer>().color.a > 0);
             string score = Play.Field(clear, "score");
             Assert.NotEqual("0", score);
-            Assert.Equal("RESULT", Play.Field(Play.Do("tap Room1", "wait 2"), "screen"));
+            Assert.Equal("RESULT", Play.Field(Play.Do("tap Player", "wait 2"), "screen"));
             Assert.Equal(score, Host.Shown(Play.Go("Result_GUI/Window/Score").GetComponent<GUINumber>()));
             Assert.Equal(1, PlayerPrefs.GetInt("zalreren_challenge_clear_perform", 0));   // the clear to perform
 
@@ -179,7 +179,7 @@ namespace Tests
             Play.Do("tap Result_GUI/Window/LastAnswer", "wait 1");
             Assert.True(Play.Go("GimmickObject/Colors").transform.GetChild(answer).GetChild(1).GetComponent<SpriteRenderer>().color.a > 0);
             Assert.True(Play.Go("Result_GUI/Window").transform.position.y > 3);           // the window made way
-            Assert.Contains("ui_touch_cancel_e_my_a_01", Play.Se(Play.Do("tap Room1", "wait 1")));
+            Assert.Contains("ui_touch_cancel_e_my_a_01", Play.Se(Play.Do("tap Player", "wait 1")));
             Assert.Equal(0f, Play.Go("Result_GUI/Window").transform.position.y, 2);
 
             Assert.Equal("STAGE_SELECT", Play.Field(Play.Do("tap Result_GUI/Window/StageSelect", "wait 2"), "screen"));

@@ -40,7 +40,7 @@ namespace Tests
                 Assert.Equal(0f, Z("TurnTable0"), 2);
                 Assert.Equal(0f, Z("TurnTable2"), 2);
 
-                Host.Run("drag TurnTable2/Sq0/Square -50 0");           // another table, the other way
+                Host.Run("drag TurnTable2/Sq4/Square -50 0");           // another table, the other way
                 Assert.Equal(10f, Z("TurnTable2"), 1);
                 Assert.Equal(-20f, Z("TurnTable1"), 1);
             }
