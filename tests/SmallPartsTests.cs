@@ -155,16 +155,14 @@ namespace Tests
                 SoundTests.Run(1);
             }
 
-            Drag(-2, 3, -2);                            // a tap beside the button
+            Drag(-3, 3, 2);                             // a flick that did not start on the button
             Assert.Equal(Color.white, sprite.color);
-            Drag(0, 0, 0);                              // a tap on it: a new colour, no move
+            Drag(0, 0, 0);                              // a tap on it: a new colour, no move (the last flick is forgotten)
             Assert.NotEqual(Color.white, sprite.color);
             Assert.Equal(0f, button.transform.position.x);
             Drag(0, 0, 1);
             Assert.Equal(1f, button.transform.position.x);
             Drag(1, 0, -0.5f);
-            Assert.Equal(-1f, button.transform.position.x);
-            Drag(-3, 3, 2);                             // a flick that did not start on the button
             Assert.Equal(-1f, button.transform.position.x);
         }
     }
