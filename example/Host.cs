@@ -463,7 +463,7 @@ public static class Host
 			sb.Append(" a=").Append(Fmt(sr.color.a, "0.##"));
 			Color c = sr.color;
 			if (c.r != 1f || c.g != 1f || c.b != 1f)
-				sb.Append(" rgb=").Append(Fmt(c.r, "0.##")).Append(',').Append(Fmt(c.g, "0.##")).Append(',').Append(Fmt(c.b, "0.##"));
+				sb.Append(" rgb=").Append(Rgb(c));
 			if (!sr.enabled) sb.Append(" hidden");
 		}
 		UnityEngine.UI.Image img = g.GetComponent<UnityEngine.UI.Image>();
@@ -493,7 +493,7 @@ public static class Host
 		{
 			sb.Append(ps.particleCount > 0 ? " particles=on" : " particles=off");
 			Color c = ps.startColor;
-			if (c.a > 0 && (c.r != 1f || c.g != 1f || c.b != 1f)) sb.Append(" color=").Append(c.r == 0 && c.g == 0 && c.b == 0 ? "black" : Fmt(c.r, "0.##") + "," + Fmt(c.g, "0.##") + "," + Fmt(c.b, "0.##"));
+			if (c.a > 0 && (c.r != 1f || c.g != 1f || c.b != 1f)) sb.Append(" color=").Append(c.r == 0 && c.g == 0 && c.b == 0 ? "black" : Rgb(c));
 			else if (c.a > 0) sb.Append(" color=white");
 			else sb.Append(" color=clear");
 		}
