@@ -48,11 +48,11 @@ public static class Host
 		{
 			int before = AudioSource.started.Count;
 			Engine.Tick(Step);
-			// an SE started while the SE manager is system-muted (headphones out ...) is not heard
+			// an SE started while the SE manager is system-muted (headphones out ...) or at volume 0 (SE off) is not heard
 			if (AudioSource.started.Count > before)
 			{
 				SEManager se = Find<SEManager>();
-				if (se != null && se.GetSystemMute()) AudioSource.started.RemoveRange(before, AudioSource.started.Count - before);
+				if (se != null && (se.GetSystemMute() || se.SEVolume <= 0f)) AudioSource.started.RemoveRange(before, AudioSource.started.Count - before);
 			}
 		}
 	}
@@ -337,6 +337,7 @@ public static class Host
 		sb.Append(" time=").Append(TimeFill());
 		sb.Append(" bgm=").Append(Bgm());
 		sb.Append(" se=").Append(Se());
+		if (GUI.drawn.Count > 0) sb.Append(" fade=").Append(Fmt(GUI.drawn[GUI.drawn.Count - 1].color.a, "0.00"));
 		return sb.ToString();
 	}
 

@@ -65,16 +65,26 @@ namespace Tests
                 });
         }
 
+        static string Symbols() { var cards = Play.Go("Cards").transform; return string.Join(" ", Enumerable.Range(0, 18).Select(n => cards.GetChild(n / 3).GetChild(n % 3).localPosition)); }
+
         [Fact]
         public void CardTapTheCardsThatShowedTheTargetSymbol()
         {
+            string symbols = null;
             FailThenSolve(eGimmick.Card,
-                () => { var a = Room.Answer<AnswerCard>().answer; return Play.Do("tap Card" + Enumerable.Range(0, 6).First(i => a.cardKindOrder[i] != a.cardKind), "wait 0.2"); },
+                () => {
+                    symbols = Symbols();
+                    Assert.Empty(Play.Go("Cards").transform.parent.GetComponentsInChildren<GimmickObjectCardScale>());   // no mark filled before an answer
+                    var a = Room.Answer<AnswerCard>().answer;
+                    return Play.Do("tap Card" + Enumerable.Range(0, 6).First(i => a.cardKindOrder[i] != a.cardKind), "wait 0.2");
+                },
                 () => {
                     var a = Room.Answer<AnswerCard>().answer;
                     Assert.Equal(a.answerID.OrderBy(i => i), Enumerable.Range(0, 6).Where(i => a.cardKindOrder[i] == a.cardKind));
                     return Play.Do(a.answerID.Select(i => "tap Card" + i).ToArray());
                 });
+            Room.Reach(1);                                                     // the next round: each symbol where it stood on its card
+            Assert.Equal(symbols, Symbols());
         }
 
         [Fact]

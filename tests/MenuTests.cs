@@ -78,6 +78,20 @@ namespace Tests
             Assert.Equal("GAME", Screen(Play.Do("tap " + Window + "Back", "wait 0.5")));
         }
 
+        // J12: leaving the app during the walk into a room pauses there; after close the room plays to its treasure.
+        [Fact]
+        public void LeavingTheAppDuringTheWalkLeavesARoomThatPlaysToItsTreasure()
+        {
+            ChallengePlay.Start();
+            ChallengePlay.Choose(1);
+            Room.Until(() => Play.Find<Player>().state == Player.eState.Move, 5);
+            Assert.Equal("PAUSE", Screen(Play.Do("app pause", "app resume", "wait 1")));
+            string close = Play.Do("tap " + Window + "Close", "wait 0.5");
+            Assert.True(Play.Num(Play.Do("wait 0.5"), "time") < Play.Num(close, "time"));   // the time bar runs
+            Assert.True(ChallengePlay.Clear());
+            Assert.Equal("1", Play.Field(Host.Status(), "treasure"));
+        }
+
         static string Row(int i, int child)
         {
             var t = Play.Go("Ranking_GUI/Window/List").transform.GetChild(i - 1).GetChild(child);
@@ -127,7 +141,7 @@ namespace Tests
             Assert.Equal(0f, PlayerPrefs.GetFloat("zalreren_bgm"));
             Assert.Equal(0f, Sound.BGM.BGMVolume);
 
-            Play.Do("tap Button_Back", "wait 1");
+            Assert.DoesNotContain("ui_touch", Play.Se(Play.Do("tap Button_Back", "wait 1")));
             Engine.Reset();                                                              // saved: a restart keeps them
             Host.Start(prefs);
             string title = Play.Do("wait 5");

@@ -113,10 +113,12 @@ namespace Tests
             Assert.Equal("GAME", Play.Field(retry, "screen"));
             Assert.Equal("0", Play.Field(retry, "score"));
             Assert.Equal("0", Play.Field(retry, "treasure"));
-            Room.Until(() => Play.Field(Host.Status(), "screen") == "RESULT", 30);
-            Play.Do("wait 2");
-            Assert.Equal("0", Number("Result_GUI/Window/Score"));
-            Assert.Equal(score, Number("Result_GUI/Window/BestScore"));       // the best stays
+            Room.Until(() => Room.Gimmick.GetComponent<Gimmick>().state == eGimmickState.Play);
+            Room.Levers();                                                     // as many treasures as the game before
+            string again = Room.Until(() => Play.Field(Host.Status(), "screen") == "RESULT", 30) + Play.Do("wait 2");
+            Assert.Equal(Play.Field(again, "score"), Number("Result_GUI/Window/Score"));
+            Assert.Equal("1", Number("Result_GUI/Window/Treasure"));
+            Assert.Equal(System.Math.Max(int.Parse(score), int.Parse(Play.Field(again, "score"))).ToString(), Number("Result_GUI/Window/BestScore"));
             string title = Play.Do("tap Result_GUI/Window/Title", "wait 3");
             Assert.Equal("TITLE", Play.Field(title, "screen"));
             Assert.Equal(Title, Play.Field(title, "bgm"));
@@ -148,12 +150,14 @@ namespace Tests
             Room.Until(() => Play.Field(Host.Status(), "screen") == "RESULT", 30);
             Play.Do("wait 2");
             var fade = Play.Find<zalreren.FadeManager>();
-            Assert.False(fade.isFade());
-            Play.Do("tap Result_GUI/Window/Title");
-            Room.Until(() => Play.Field(Host.Status(), "screen") == "TITLE", 3);
+            Assert.Null(Play.Field(Host.Status(), "fade"));
+            string s = Play.Do("tap Result_GUI/Window/Title") + "\n" + Room.Until(() => Play.Field(Host.Status(), "screen") == "TITLE", 3);
             Assert.True(fade.isFade());                                        // the title comes in behind the fade
-            Play.Do("wait 1.5");
-            Assert.False(fade.isFade());
+            s += Room.Until(() => !fade.isFade(), 3);
+            var alpha = s.Split('\n').Where(l => l.StartsWith("t=")).Select(l => Play.Field(l, "fade")).Where(f => f != null).Select(f => float.Parse(f, System.Globalization.CultureInfo.InvariantCulture)).ToList();
+            int top = alpha.IndexOf(alpha.Max());
+            Assert.True(alpha[top] > 0.9f && alpha[0] < alpha[top] && alpha.Last() < alpha[top]);   // out, then in
+            Assert.Null(Play.Field(Host.Status(), "fade"));
         }
 
         [Fact]

@@ -21,7 +21,7 @@ namespace UnityEngine
 
         public static void AddResource(string path, Object asset) { resources[path] = asset; }
 
-        /// <summary>One frame: input edges, pending Starts, Update, coroutines, LateUpdate, OnGUI, due clip
+        /// <summary>One frame: input edges, pending Starts, Update, Starts again, coroutines, LateUpdate, OnGUI, due clip
         /// events, audio/particles/animators, scene activation, destruction.</summary>
         public static void Tick(float seconds)
         {
@@ -32,6 +32,7 @@ namespace UnityEngine
             GUI.drawn.Clear();
             RunStarts();
             CallAll("Update");
+            RunStarts();    // objects created or enabled during Update start in the same frame
             RunCoroutines();
             CallAll("LateUpdate");
             CallAll("OnGUI");

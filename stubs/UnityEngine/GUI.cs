@@ -40,9 +40,9 @@ namespace UnityEngine
     public static class GUI
     {
         public static Color color { get; set; } = Color.white;
-        /// <summary>What DrawTexture drew this frame (cleared at the start of each Tick), GUI y from the top.</summary>
-        public static readonly List<(Rect rect, Texture tex)> drawn = new List<(Rect rect, Texture tex)>();
-        public static void DrawTexture(Rect position, Texture image) { drawn.Add((position, image)); }
+        /// <summary>What DrawTexture drew this frame, with GUI.color (cleared at the start of each Tick), GUI y from the top.</summary>
+        public static readonly List<(Rect rect, Texture tex, Color color)> drawn = new List<(Rect rect, Texture tex, Color color)>();
+        public static void DrawTexture(Rect position, Texture image) { drawn.Add((position, image, color)); }
         /// <summary>True when mouse button 0 went down inside the rect this frame (GUI y from the top).</summary>
         public static bool Button(Rect position, string text, GUIStyle style)
         {

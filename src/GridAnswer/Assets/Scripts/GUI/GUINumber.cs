@@ -133,6 +133,7 @@ namespace zalreren
             this.SetNumber(0f);
             this.workTime = -1f;
             this.scoreValueOld = 0f;
+            this.endScore = 0f;
         }
     }
 }
