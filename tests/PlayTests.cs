@@ -154,7 +154,7 @@ namespace Tests
             string s = Play.Do("tap Result_GUI/Window/Title") + "\n" + Room.Until(() => Play.Field(Host.Status(), "screen") == "TITLE", 3);
             Assert.True(fade.isFade());                                        // the title comes in behind the fade
             s += Room.Until(() => !fade.isFade(), 3);
-            var alpha = s.Split('\n').Where(l => l.StartsWith("t=")).Select(l => Play.Field(l, "fade")).Where(f => f != null).Select(f => float.Parse(f, System.Globalization.CultureInfo.InvariantCulture)).ToList();
+            var alpha = s.Split('\n').Where(l => l.StartsWith("t=") && Play.Field(l, "fade") != null).Select(l => Play.Num(l, "fade")).ToList();
             int top = alpha.IndexOf(alpha.Max());
             Assert.True(alpha[top] > 0.9f && alpha[0] < alpha[top] && alpha.Last() < alpha[top]);   // out, then in
             Assert.Null(Play.Field(Host.Status(), "fade"));
