@@ -36,7 +36,7 @@ namespace Tests
             r.enter = Source(se.transform, Enter, 2f);
             r.stone = Source(se.transform, Stone, 2f);
             bgm.EditorVolume[0] = 0.8f; bgm.EditorVolume[1] = 0.6f; bgm.EditorFadeOut[0] = 0.5f;
-            bgm.EditorLoopFlag[1] = true; bgm.EditorBPM[0] = bgm.EditorBPM[1] = 120;
+            bgm.EditorLoopFlag[1] = true; bgm.EditorBPM[0] = bgm.EditorBPM[1] = bgm.EditorBPMLoop[1] = 120;
             se.EditorVolume[0] = 0.5f; se.EditorVolume[1] = 1f;
             se.IsParallelPlayLimited[1] = true; se.EditorParallelPlayLimit[1] = 2;
             Engine.Tick(0.1f);
@@ -102,9 +102,12 @@ namespace Tests
             Assert.False(r.stage.isPlaying);
             Assert.InRange(r.stageLoop.timeSamples, at + 100, at + 200);
 
-            // without its loop flag the loop part never plays
+            // without its loop flag the loop part never plays, nor when the intro resumes from a pause
             Sound.BGM.stopBGM(Stage);
             Object.FindObjectOfType<BGMManager>().EditorLoopFlag[1] = false;
+            Sound.BGM.playBGM(Stage);
+            Run(5);
+            Sound.BGM.pauseBGM(Stage);
             Sound.BGM.playBGM(Stage);
             Run(20);
             Assert.False(r.stage.isPlaying);
@@ -132,6 +135,10 @@ namespace Tests
             Assert.Equal(0f, r.title.volume);
             Assert.False(Sound.BGM.IsFadeOut(Title));
             Assert.Equal(0.6f, Sound.BGM.getVolume(Stage));
+
+            Sound.BGM.playBGM(Stage, 0.3f);            // a volume given with the play is kept
+            Run(1);
+            Assert.Equal(0.3f, r.stage.volume, 3);
         }
 
         [Fact]

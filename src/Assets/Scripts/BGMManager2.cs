@@ -141,7 +141,7 @@ public class BGMManager : Singleton<BGMManager> {
             if( BGMData[i].loop != null ) {
                 if( BGMData[i].loop.audio.isPlaying) {
                     CalcLoopCnt(i);
-                    BGMData[i].beatCntLoop = CalcBeatCnt( BGMData[i].loop.audio, EditorBPM[i] );
+                    BGMData[i].beatCntLoop = CalcBeatCnt( BGMData[i].loop.audio, EditorBPMLoop[i] );
                 }
             }
         }
@@ -172,7 +172,7 @@ public class BGMManager : Singleton<BGMManager> {
                     BGMData[i].isPause = false;
 
                     //ループを持っていなかったら
-                    if( BGMData[i].loop == null ) {
+                    if( BGMData[i].loop == null || !EditorLoopFlag[i] ) {
                         BGMData[i].audio.PlayDelayed(this.noiseDelay);
                     }
                     else {
@@ -223,7 +223,7 @@ public class BGMManager : Singleton<BGMManager> {
     //BGMの再生（指定した音量で）
     public void playBGM(string name, float vol) {
         setVolume(name, vol);
-        playBGM(name, true);
+        playBGM(name, false);
     }
 
     //音を停止
@@ -336,7 +336,8 @@ public class BGMManager : Singleton<BGMManager> {
 
                     if( incVol < 0.0f) {
                         Debug.Log("Error in FadeInFunction of BGMManager");
-                        return;
+                        BGMData[i].fadeInFlag = false;
+                        continue;
                     }
 
                     EditorVolume[i] += incVol;
@@ -346,7 +347,7 @@ public class BGMManager : Singleton<BGMManager> {
                     EditorVolume[i] = BGMData[i].targetVolume;
                     BGMData[i].targetVolume = 0.0f;
                     BGMData[i].fadeInFlag = false;
-                    return;
+                    continue;
                 }
                 else if( EditorVolume[i] >= 1.0f ) {
                     EditorVolume[i] = 1.0f;
@@ -398,7 +399,8 @@ public class BGMManager : Singleton<BGMManager> {
 
                     if( incVol > 0.0f) {
                         Debug.Log("Error in FadeOutFunction of BGMManager");
-                        return;
+                        BGMData[i].fadeOutFlag = false;
+                        continue;
                     }
 
                     EditorVolume[i] += incVol;
@@ -408,7 +410,7 @@ public class BGMManager : Singleton<BGMManager> {
                     EditorVolume[i] = BGMData[i].targetVolume;
                     BGMData[i].targetVolume = 0.0f;
                     BGMData[i].fadeOutFlag = false;
-                    return;
+                    continue;
                 }
                 else if( EditorVolume[i] <= 0.0f ) {
                     EditorVolume[i] = 0.0f;
@@ -514,7 +516,7 @@ public class BGMManager : Singleton<BGMManager> {
         }
 
         Debug.Log("!!! Not Found AudioSource : " + name);
-        return 1;
+        return -1;
     }
 
     //ビートカウント

@@ -324,7 +324,8 @@ public class SEManager : Singleton<SEManager> {
 
                     if( incVol < 0.0f) {
                         Debug.Log("Error in FadeInFunction of SEManager");
-                        return;
+                        SEData[i].fadeInFlag = false;
+                        continue;
                     }
 
                     EditorVolume[i] += incVol;
@@ -334,7 +335,7 @@ public class SEManager : Singleton<SEManager> {
                     EditorVolume[i] = SEData[i].targetVolume;
                     SEData[i].targetVolume = 0.0f;
                     SEData[i].fadeInFlag = false;
-                    return;
+                    continue;
                 }
                 else if( EditorVolume[i] >= 1.0f ) {
                     EditorVolume[i] = 1.0f;
@@ -373,7 +374,8 @@ public class SEManager : Singleton<SEManager> {
 
                     if( incVol > 0.0f) {
                         Debug.Log("Error in FadeOutFunction of SEManager");
-                        return;
+                        SEData[i].fadeOutFlag = false;
+                        continue;
                     }
 
                     EditorVolume[i] += incVol;
@@ -383,7 +385,7 @@ public class SEManager : Singleton<SEManager> {
                     EditorVolume[i] = SEData[i].targetVolume;
                     SEData[i].targetVolume = 0.0f;
                     SEData[i].fadeOutFlag = false;
-                    return;
+                    continue;
                 }
                 else if( EditorVolume[i] <= 0.0f ) {
                     EditorVolume[i] = 0.0f;

@@ -77,9 +77,7 @@ namespace zalreren {
 			if (!mSoundEnvInterface) {
 				mSoundEnvInterface = GameObject.Find("SoundEnvInterface").GetComponent<SoundEnvInterface>();
 			}
-			else {
-				mSoundEnvInterface.OnApplicationPauseAdd (pauseStatus);
-			}
+			mSoundEnvInterface.OnApplicationPauseAdd (pauseStatus);
 			if( pauseStatus ) {
 				pause( );
 			}else{

@@ -6,12 +6,12 @@ public class SoundEnvInterface : MonoBehaviour {
 
 	public bool GetBGMMute()
 	{
-		return Sound.BGM.GetSystemMute();
+		return Sound.BGM != null && Sound.BGM.GetSystemMute();
 	}
 
 	public bool GetSEMute()
 	{
-		return Sound.SE.GetSystemMute();
+		return Sound.SE != null && Sound.SE.GetSystemMute();
 	}
 	
 	public void SoundBGMMute(bool mute)
