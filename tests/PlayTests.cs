@@ -233,6 +233,14 @@ namespace Tests
             Assert.NotNull(Play.Go("SandEffect0(Clone)"));
             Play.Do("wait 2");
             Assert.Null(Play.Go("SandEffect0(Clone)"));
+
+            var fx = new GameObject("Fx");                                        // has not emitted yet on its first frame
+            fx.AddComponent<ParticleSystem>().duration = 0.5f;
+            fx.AddComponent<ParticleAutoDestruct>();
+            Play.Do("wait 0.1");
+            Assert.True(fx);
+            Play.Do("wait 0.5");
+            Assert.False(fx);
         }
     }
 }

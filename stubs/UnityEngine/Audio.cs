@@ -83,7 +83,9 @@ namespace UnityEngine
         public bool playOnAwake { get; set; } = true;
         /// <summary>Seconds (default 1).</summary>
         public float duration { get; set; } = 1f;
-        public int particleCount { get { return playing ? 1 : 0; } }
+        /// <summary>Above 0 while it plays, from its first simulated step (after the frame's Update) on.</summary>
+        public int particleCount { get { return playing && t > 0 ? 1 : 0; } }
+        public bool IsAlive() { return playing; }
         public void Play() { playing = true; t = 0; }
         public void Stop() { playing = false; }
         internal void Advance(float dt) { if (playing) { t += dt; if (t >= duration) playing = false; } }

@@ -322,6 +322,7 @@ namespace zalreren
 						guiPauseLamp.GetComponent<GUIPause>().setPossible( true );
 					}
 
+                    roomInitTimer = 0.0f;
                     state = eChallengeState.Play;
                     break;
 

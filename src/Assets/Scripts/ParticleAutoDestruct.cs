@@ -11,7 +11,7 @@ public class ParticleAutoDestruct : MonoBehaviour {
 	void Update () {
 		if(particleSystem != null)
 		{
-			if(particleSystem.particleCount == 0)
+			if(!particleSystem.IsAlive())
 			{
 				GameObject.Destroy(this.gameObject);
 			}

@@ -257,6 +257,7 @@ namespace zalreren
                         guiPauseLamp.GetComponent<GUIPause>().setPossible(true);
                     }
 
+                    roomInitTimer = 0;
                     state = eStageState.Play;
                     break;
                 case eStageState.Play:

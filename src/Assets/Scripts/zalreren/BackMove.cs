@@ -169,7 +169,7 @@ namespace zalreren
 						// 最初の位置まで戻した
 						if( pos.x >= this.firstPos[i].x )
 						{
-							pos = this.firstPos[i];
+							this.FirstPos();
 							this.state = eState.Wait;
 							break;
 						}

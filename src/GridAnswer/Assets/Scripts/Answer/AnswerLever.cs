@@ -49,6 +49,7 @@ namespace zalreren
                         num = 0;
                     }
                     this.answer.answerDir[j] = eDirection2;
+                    eDirection3 = eDirection2;
                 }
             }
         }

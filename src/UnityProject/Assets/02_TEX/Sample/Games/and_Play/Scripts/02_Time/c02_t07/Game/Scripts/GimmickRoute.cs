@@ -277,7 +277,7 @@ namespace zalreren
 		            if( InputManager.Instance.touchObject == GridFrameArray[ i ] && !isSafe[ i ] ) {
 						//あってる場所じゃ無いかどっか判定
 						if(i+1 != SnakePos[ m_PrevAnswer ] || SnakePos[ m_PrevAnswer ]%m_GridSize[0] == 0 ){
-						 if(i-1 != SnakePos[ m_PrevAnswer ] || SnakePos[ m_PrevAnswer ] == m_GridSize[0]-1 ){
+						 if(i-1 != SnakePos[ m_PrevAnswer ] || SnakePos[ m_PrevAnswer ]%m_GridSize[0] == m_GridSize[0]-1 ){
 						  if(i+m_GridSize[0] != SnakePos[ m_PrevAnswer ] && i-m_GridSize[0] != SnakePos[ m_PrevAnswer ] ){
 								break;
 							  }
