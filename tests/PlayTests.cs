@@ -25,6 +25,7 @@ namespace Tests
             string title = Play.Do("wait 1");
             Assert.Equal("TITLE", Play.Field(title, "screen"));
             Assert.Equal(Title, Play.Field(title, "bgm"));
+            Assert.Null(Play.Find<submit.Fade>());                            // faded out over the title and gone
             Assert.Equal(1, PlayerPrefs.GetInt("submit_launch_key_count", 0));
 
             Engine.Reset();                                                    // the next run, same prefs, tapped at once

@@ -88,7 +88,8 @@ namespace UnityEngine
 
         public void SetActive(bool value)
         {
-            if (_activeSelf == value || destroyed) return;
+            if (destroyed) throw new InvalidOperationException("The object of type 'GameObject' has been destroyed but you are still trying to access it.");
+            if (_activeSelf == value) return;
             bool was = activeInHierarchy;
             _activeSelf = value;
             bool now = activeInHierarchy;
@@ -343,6 +344,8 @@ namespace UnityEngine
             return t;
         }
         public Transform FindChild(string name) { return Find(name); }
+        /// <summary>True for p itself and for anything below it.</summary>
+        public bool IsChildOf(Transform p) { for (Transform a = this; a != null; a = a._parent) if (a == p) return true; return false; }
         internal Transform Child(string name, bool activeOnly)
         {
             foreach (Transform c in children)

@@ -122,7 +122,7 @@ namespace submit{
 		private void DestroyAll(){
 			GameObject[] gos = (GameObject[])FindObjectsOfType(typeof(GameObject));
 			for(int i=0; i<gos.Length;i++){
-				if(gos[i].name != gameObject.name && gos[i].name != gameObject.transform.parent.name){
+				if(!gos[i].transform.IsChildOf(gameObject.transform.parent)){
 					Destroy(gos[i]);
 				}
 			}

@@ -113,6 +113,7 @@ public class LogoManager : MonoBehaviour {
 		if( Input.GetMouseButton(0) && !mIsChangeScene ) {
 			// ゲームシーンに変更指示.
 			SceneManager.SceneChange(mAsync);
+			mIsChangeScene = true;
 		}
 	}
 	
