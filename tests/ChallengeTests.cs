@@ -86,7 +86,7 @@ namespace Tests
     {
         static float Alpha(string stage) { return Play.Go(stage + "/Label_Stage").GetComponent<SpriteRenderer>().color.a; }
 
-        // J11: clear stage 1, see its clear performance and stage 2 unlock; the performance plays once.
+        // Clear stage 1, see its clear performance and stage 2 unlock; the performance plays once.
         [Fact]
         public void ClearingStageOneUnlocksStageTwoAfterItsClearPerformanceShownOnce()
         {
@@ -141,7 +141,7 @@ namespace Tests
             }
         }
 
-        // J13 (challenge): a cleared stage's Next plays the following stage with only its kinds; after the last, Next is dim.
+        // Challenge result: a cleared stage's Next plays the following stage with only its kinds; after the last, Next is dim.
         [Theory]
         [InlineData(1)]
         [InlineData(18)]
@@ -164,7 +164,7 @@ namespace Tests
             Assert.Null(Play.Go("Room1/PanelObjects/Panel_Color"));
         }
 
-        // J13 (challenge): a lost stage offers the last answer (shown again, a tap returns) and no Next; then stage select.
+        // Challenge result: a lost stage offers the last answer (shown again, a tap returns) and no Next; then stage select.
         [Fact]
         public void ALostStageShowsTheLastAnswerAgainAndGoesBackToStageSelect()
         {

@@ -6,7 +6,7 @@ using zalreren;
 
 namespace Tests
 {
-    // J18-J20 played from the start through the example host, as a player types them.
+    // Device sound, the review popup and sharing, played from the start through the example host, as a player types them.
     public class DeviceJobTests
     {
         const string TitleBgm = "bgm=m00_title_arabian_intro_loop_sus";

@@ -4,7 +4,7 @@ using Xunit;
 
 namespace Tests
 {
-    // J18: the "SoundEnvInterface" object of the game scene beside the sound managers, on iOS and Android,
+    // The "SoundEnvInterface" object of the game scene beside the sound managers, on iOS and Android,
     // with the device state set in the plug-in stand-ins. The pause reaches it through sub_OnAppPause.
     public class DeviceTests : IDisposable
     {

@@ -7,7 +7,7 @@ using zalreren;
 
 namespace Tests
 {
-    // J4-J9: each gimmick failed once (miss SE, no score) and then solved (good SE, score, treasure), in room 1
+    // Each gimmick failed once (miss SE, no score) and then solved (good SE, score, treasure), in room 1
     // of an endless run drawing only that kind, reading the answer the demo showed.
     public class GimmickTests : Played
     {

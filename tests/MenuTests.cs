@@ -4,7 +4,7 @@ using zalreren;
 
 namespace Tests
 {
-    // J12 pause, J14 ranking, J15 option, J16 credit and help: played from the title as the player does.
+    // Pause, ranking, option, credit and help: played from the title as the player does.
     public class MenuTests
     {
         const string Window = "Pause_GUI/Filter/Window/";
@@ -20,7 +20,7 @@ namespace Tests
             Room.Until(() => ChallengePlay.Cm.state == eChallengeState.Play && ChallengePlay.Cm.nowRoom == 1);
         }
 
-        // J12: the lamp pauses in a room only (not in the camp); the time stands still; close resumes it.
+        // The lamp pauses in a room only (not in the camp); the time stands still; close resumes it.
         [Fact]
         public void ThePauseLampOpensTheWindowInARoomAndCloseResumes()
         {
@@ -38,7 +38,7 @@ namespace Tests
             Assert.True(Play.Num(back, "time") < Play.Num(pause, "time"));              // time goes on
         }
 
-        // J12: retry, title and stage select each ask; no returns to the window, yes goes there.
+        // Retry, title and stage select each ask; no returns to the window, yes goes there.
         [Theory]
         [InlineData("Retry", "LabelR", "GAME")]
         [InlineData("Title", "LabelT", "TITLE")]
@@ -63,7 +63,7 @@ namespace Tests
             if (screen == "GAME") { Assert.Equal("0", Play.Field(after, "room")); Assert.Equal("0", Play.Field(after, "score")); }
         }
 
-        // J12: leaving the app during play opens the pause window and stops time until it comes back.
+        // Leaving the app during play opens the pause window and stops time until it comes back.
         [Fact]
         public void LeavingTheAppPausesTheGameAndStopsTime()
         {
@@ -78,7 +78,7 @@ namespace Tests
             Assert.Equal("GAME", Screen(Play.Do("tap " + Window + "Back", "wait 0.5")));
         }
 
-        // J12: leaving the app during the walk into a room pauses there; after close the room plays to its treasure.
+        // Leaving the app during the walk into a room pauses there; after close the room plays to its treasure.
         [Fact]
         public void LeavingTheAppDuringTheWalkLeavesARoomThatPlaysToItsTreasure()
         {
@@ -98,7 +98,7 @@ namespace Tests
             return child == 1 ? t.GetComponent<GUIText>().text : Host.Shown(t.GetComponent<GUINumber>());
         }
 
-        // J14 with J15's name: an endless score enters the ranking under the player's name, from the result
+        // An endless score enters the ranking under the player's name, from the result
         // and back to it; after a restart the title's ranking still shows it.
         [Fact]
         public void AnEndlessScoreEntersTheRankingUnderThePlayersNameAndLasts()
@@ -126,7 +126,7 @@ namespace Tests
             Assert.Equal("TITLE", Screen(Play.Do("tap Ranking_GUI/Window/Back", "wait 1")));
         }
 
-        // J15: SE and BGM switches save 0/1 and set the volumes; the enter SE only while SE is on.
+        // SE and BGM switches save 0/1 and set the volumes; the enter SE only while SE is on.
         [Fact]
         public void SoundSwitchesSaveAndSetTheVolumes()
         {
@@ -156,7 +156,7 @@ namespace Tests
             Assert.Equal(1f, PlayerPrefs.GetFloat("zalreren_bgm"));
         }
 
-        // J15: the name box keeps letters only, capital first, at most 8; empty gives zakera; back saves it.
+        // The name box keeps letters only, capital first, at most 8; empty gives zakera; back saves it.
         [Fact]
         public void TheNameKeepsLettersOnlyCapitalFirstAtMostEight()
         {
@@ -172,7 +172,7 @@ namespace Tests
             }
         }
 
-        // J16: credit and help slide in from above, and their back slides them out to the title.
+        // Credit and help slide in from above, and their back slides them out to the title.
         [Theory]
         [InlineData("sub_Icon_Credit", "Credit_GUI")]
         [InlineData("sub_Icon_Help", "Help_GUI")]

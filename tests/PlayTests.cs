@@ -5,7 +5,8 @@ using zalreren;
 
 namespace Tests
 {
-    // J1-J3, J13 (endless), J17 as the game uses it, J21-J24's parts: played as the player does.
+    // The start, the title menu, endless mode and its result, sound as the game uses it, fades, background,
+    // camera and the small parts: played as the player does.
     public class PlayTests : Played
     {
         const string Stage = "m01_stage_arabian_intro_loop_sus", Title = "m00_title_arabian_intro_loop_sus";

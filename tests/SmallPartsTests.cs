@@ -6,7 +6,7 @@ using PopupWindow = submit.PopupWindow;
 
 namespace Tests
 {
-    // J19 (the review popup, as ResultManager calls it) and J24's small parts.
+    // The review popup, as ResultManager calls it, and the small parts.
     public class SmallPartsTests
     {
         // A new run of the app with the saved prefs: LogoManager counts the launches, then the game scene's PopupWindow starts.

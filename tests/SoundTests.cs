@@ -3,7 +3,7 @@ using Xunit;
 
 namespace Tests
 {
-    // J17: the sound managers as the game reaches them, through Sound.BGM and Sound.SE.
+    // The sound managers as the game reaches them, through Sound.BGM and Sound.SE.
     public class SoundTests
     {
         public const string Title = "m00_title_arabian_intro_loop_sus", Stage = "m01_stage_arabian_intro_loop_sus";

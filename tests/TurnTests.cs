@@ -4,7 +4,7 @@ using zalreren;
 
 namespace Tests
 {
-    // J10: GimmickTurn is in no eGimmick slot of its own (F16), so it takes Color's slot of StageManager's
+    // GimmickTurn is in no eGimmick slot of its own, so it takes Color's slot of StageManager's
     // gimmicks, the only kind the endless mode may draw here; room 1 then plays it.
     public class TurnTests
     {
