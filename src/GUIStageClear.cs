@@ -38,9 +38,9 @@ public class GUIStageClear : MonoBehaviour
         }
         for (int j = 0; j < this.child.Length; j++)
         {
-            Color color2 = this.child[j].GetComponent<SpriteRenderer>().color;
-            color2.a += 1f / (this.performTime / Time.deltaTime);
-            this.child[j].GetComponent<SpriteRenderer>().color = color2;
+            Color color = this.child[j].GetComponent<SpriteRenderer>().color;
+            color.a += 1f / (this.performTime / Time.deltaTime);
+            this.child[j].GetComponent<SpriteRenderer>().color = color;
         }
     }
     public void init()
