@@ -227,17 +227,17 @@ namespace zalreren
                     // ギミックがなかったら作成
                     if (roomID != 0 && nowRoom > maxRoom)
                     {
-                        GameObject obj = Instantiate(gimmicks[(int)gimmickKind]) as GameObject;
-                        obj.GetComponent<Gimmick>().setMode(PLAY_MODE.ENDLESS);
-                        obj.transform.parent = gimmickObjectArray.transform;
+                        GameObject gimmickObject = Instantiate(gimmicks[(int)gimmickKind]) as GameObject;
+                        gimmickObject.GetComponent<Gimmick>().setMode(PLAY_MODE.ENDLESS);
+                        gimmickObject.transform.parent = gimmickObjectArray.transform;
 
-                        gimmickArrayList.Add(obj);
+                        gimmickArrayList.Add(gimmickObject);
                     }
                     // ギミックが有ったら有るギミックを再開させる
                     else if(roomID != 0 && nowRoom <= maxRoom)
                     {
-                        GameObject obj = gimmickArrayList[nowRoom - 1] as GameObject;
-                        obj.GetComponent<Gimmick>().InitPlay();
+                        GameObject gimmickObject = gimmickArrayList[nowRoom - 1] as GameObject;
+                        gimmickObject.GetComponent<Gimmick>().InitPlay();
 
                         // レジャー準備演出
                         if (nowRoom <= maxRoom - 1)
@@ -263,7 +263,7 @@ namespace zalreren
                 case eStageState.Play:
                    roomInitTimer += Time.deltaTime;
 
-                   if (roomInitTimer > 0.4f && roomID == 0)
+                   if (roomInitTimer > StageData.stageInitTime && roomID == 0)
                    {
                        EndGimmick();
                    }
@@ -285,7 +285,7 @@ namespace zalreren
                    }
                     break;
                 case eStageState.CharaAnimMovingIn:
-                    float speedX = (roomArray[roomID].transform.position.x - roomArray[0].transform.position.x) / (0.5f / Time.deltaTime);
+                    float speedX = (roomArray[roomID].transform.position.x - roomArray[0].transform.position.x) / (StageData.stageMoveTime / Time.deltaTime);
                     moveSpeed = new Vector3(speedX,0,0);
 
                    for(int i = 0; i < roomArray.Length; i++)
@@ -313,8 +313,8 @@ namespace zalreren
                     break;
                 case eStageState.Move:
                    // スピードを求める
-                   float speedMoveX = (room[0].transform.position.x - room[1].transform.position.x) / (0.5f / Time.deltaTime);
-                   float speedMoveY = (room[0].transform.position.y - room[1].transform.position.y) / (0.5f / Time.deltaTime);
+                   float speedMoveX = (room[0].transform.position.x - room[1].transform.position.x) / (StageData.stageMoveTime / Time.deltaTime);
+                   float speedMoveY = (room[0].transform.position.y - room[1].transform.position.y) / (StageData.stageMoveTime / Time.deltaTime);
                    moveSpeed = new Vector3(speedMoveX, speedMoveY, 0);
 
                     moveStage(moveSpeed);
@@ -367,13 +367,13 @@ namespace zalreren
 
                 if (isLastAnswer && room[0].isBalloonScaleMax)
                 {
-                    GameObject obj2 = gimmickArrayList[nowRoom - 1] as GameObject;
-                    obj2.GetComponent<Gimmick>().InitOver();
+                    GameObject gimmickObject = gimmickArrayList[nowRoom - 1] as GameObject;
+                    gimmickObject.GetComponent<Gimmick>().InitOver();
 
-                    obj2.GetComponent<Gimmick>().InitPlay();
-                    obj2.GetComponent<Gimmick>().state = eGimmickState.TimeUp;
+                    gimmickObject.GetComponent<Gimmick>().InitPlay();
+                    gimmickObject.GetComponent<Gimmick>().state = eGimmickState.TimeUp;
 
-                    obj2.GetComponent<Gimmick>().ShowLastAnswer();
+                    gimmickObject.GetComponent<Gimmick>().ShowLastAnswer();
                     isLastAnswer = false;
                 }
 
@@ -398,17 +398,17 @@ namespace zalreren
             room[0].state = Room.eState.Gameover;
             isLastAnswer = false;
 
-            GameObject obj2 = gimmickArrayList[nowRoom - 1] as GameObject;
-            obj2.GetComponent<Gimmick>().HideLastAnswer();
+            GameObject gimmickObject = gimmickArrayList[nowRoom - 1] as GameObject;
+            gimmickObject.GetComponent<Gimmick>().HideLastAnswer();
         }
 
         public void InitLastGimmick()
         {
             // 終了したギミックをリセット
-            GameObject obj2 = gimmickArrayList[nowRoom - 1] as GameObject;
-            obj2.GetComponent<Gimmick>().InitOver();
+            GameObject gimmickObject = gimmickArrayList[nowRoom - 1] as GameObject;
+            gimmickObject.GetComponent<Gimmick>().InitOver();
 
-            obj2.GetComponent<Gimmick>().state = eGimmickState.Wait;
+            gimmickObject.GetComponent<Gimmick>().state = eGimmickState.Wait;
         }
 
         public void OnPause()
@@ -420,11 +420,11 @@ namespace zalreren
         {
             room[0].OnResume();
 
-            GameObject obj = gimmickArrayList[nowRoom - 1] as GameObject;
+            GameObject gimmickObject = gimmickArrayList[nowRoom - 1] as GameObject;
 
-            if (obj != null)
+            if (gimmickObject != null)
             {
-                obj.GetComponent<Gimmick>().onResume();
+                gimmickObject.GetComponent<Gimmick>().onResume();
             }
         }
 
@@ -453,7 +453,7 @@ namespace zalreren
             guiPauseLamp.GetComponent<GUIPause>().setPossible(false);
 
             room[0].state = Room.eState.EndRoom;
-            Room roomTmp = befRoom;
+            Room prevRoom = befRoom;
 
             //// これが避難部屋かどうか
             if (roomID != 0 && nowRoom > maxRoom) // 避難部屋ではない
@@ -493,7 +493,7 @@ namespace zalreren
             state = eStageState.Move;
 
             room[2].ResetThis();
-            if (roomTmp != null)
+            if (prevRoom != null)
             {
                 room[2].transform.position = 2 * waitRightPos;
             }
@@ -527,9 +527,9 @@ namespace zalreren
         {
             for (int i = 0; i < gimmickArrayList.Count; i++)
             {
-                GameObject obj = gimmickArrayList[i] as GameObject;
-                obj.GetComponent<GimmickTime>().Off();
-                Destroy(obj);
+                GameObject gimmickObject = gimmickArrayList[i] as GameObject;
+                gimmickObject.GetComponent<GimmickTime>().Off();
+                Destroy(gimmickObject);
             }
             gimmickArrayList.Clear();
 
@@ -580,7 +580,7 @@ namespace zalreren
 
             for (int i = 0; i < gimmickSelectedNum.Length; i++)
             {
-                if (isALlSelectedNumNotID(i, maxSelectNum))
+                if (isAllSelectedNumNotID(i, maxSelectNum))
                 {
                     gimmickKind = availableGimmicks[i];
                     oldGimmickKind = gimmickKind;
@@ -612,8 +612,8 @@ namespace zalreren
             }
             else // 今のギミックをセット
             {
-                GameObject obj = gimmickArrayList[nowRoom] as GameObject;
-                gimmickKind = obj.GetComponent<Gimmick>().gimmickKind;
+                GameObject gimmickObject = gimmickArrayList[nowRoom] as GameObject;
+                gimmickKind = gimmickObject.GetComponent<Gimmick>().gimmickKind;
             }
         }
 
@@ -641,41 +641,41 @@ namespace zalreren
             room[0] = room[1];
             room[1] = room[2];
 
-            int tmpRoomID = -1;
-            int next = -1;
-            int next2 = -1;
+            int nextID = -1;
+            int fwdID = -1;
+            int backID = -1;
 
             // 番号変更
             switch (roomID)
             {
                 case 0:
-                    tmpRoomID = 1;
-                    next = 2;
-                    next2 = 3;
+                    nextID = 1;
+                    fwdID = 2;
+                    backID = 3;
                     break;
 
                 case 1:
-                    tmpRoomID = 2;
-                    next = 3;
-                    next2 = 1;
+                    nextID = 2;
+                    fwdID = 3;
+                    backID = 1;
                     break;
 
                 case 2:
-                    tmpRoomID = 3;
-                    next = 1;
-                    next2 = 2;
+                    nextID = 3;
+                    fwdID = 1;
+                    backID = 2;
                     break;
 
                 case 3:
-                    tmpRoomID = 1;
-                    next = 2;
-                    next2 = 3;
+                    nextID = 1;
+                    fwdID = 2;
+                    backID = 3;
                     break;
             }
 
-            roomID = tmpRoomID;
-            room[1] = roomArray[next];
-            room[2] = roomArray[next2];
+            roomID = nextID;
+            room[1] = roomArray[fwdID];
+            room[2] = roomArray[backID];
 
             // レジャー準備演出
             room[1].guiRoom.SetScore(SingletonMonoBehaviour<StageManager>.Instance.nowRoom + 2);
@@ -700,8 +700,8 @@ namespace zalreren
         {
             for (int i = 0; i < gimmickArrayList.Count; i++)
             {
-                GameObject obj = gimmickArrayList[i] as GameObject;
-                obj.GetComponent<Gimmick>().InitOver();
+                GameObject gimmickObject = gimmickArrayList[i] as GameObject;
+                gimmickObject.GetComponent<Gimmick>().InitOver();
             }
         }
 
@@ -730,7 +730,7 @@ namespace zalreren
             return true;
         }
 
-        private bool isALlSelectedNumNotID(int id, int n)
+        private bool isAllSelectedNumNotID(int id, int n)
         {
             for (int i = 0; i < gimmickSelectedNum.Length; i++)
             {
