@@ -328,7 +328,7 @@ namespace zalreren
 
                 case eChallengeState.Play:
                     roomInitTimer += Time.deltaTime;
-                    if (roomInitTimer > 0.40f)
+                    if (roomInitTimer > StageData.stageInitTime)
                     {
                         if (roomID == 0) EndGimmick();
                     }
@@ -356,7 +356,7 @@ namespace zalreren
                 case eChallengeState.CharaAnimMovingIn:      // 移動中
 
                     // 移動処理
-                    float xMove = (roomArray[roomID].transform.position.x - roomArray[0].transform.position.x) / (0.5f / Time.deltaTime);
+                    float xMove = (roomArray[roomID].transform.position.x - roomArray[0].transform.position.x) / (StageData.stageMoveTime / Time.deltaTime);
                     moveSpeed = new Vector3(xMove, 0, 0);
                     for (int i = 0; i < roomArray.Length; i++)
                     {
@@ -392,9 +392,9 @@ namespace zalreren
                 case eChallengeState.Move:      // 移動中
 
                     // 移動処理
-                    float xMove1 = (room[0].transform.position.x - room[1].transform.position.x) / (0.5f / Time.deltaTime);
-                    float yMove1 = (room[0].transform.position.y - room[1].transform.position.y) / (0.5f / Time.deltaTime);
-                    moveSpeed = new Vector3(xMove1, yMove1, 0);
+                    float xMoveFwd = (room[0].transform.position.x - room[1].transform.position.x) / (StageData.stageMoveTime / Time.deltaTime);
+                    float yMoveFwd = (room[0].transform.position.y - room[1].transform.position.y) / (StageData.stageMoveTime / Time.deltaTime);
+                    moveSpeed = new Vector3(xMoveFwd, yMoveFwd, 0);
                     moveStage(moveSpeed);
 
                     if (room[1].transform.position.x < playStagePos.x)
@@ -546,8 +546,8 @@ namespace zalreren
                 totalRoomCount++;
 
                 // 部屋数に応じたスコアを加算
-                float achiveScore = treasureScore * ChallengeManager.Instance.nowRoom;
-                Player.Instance.AddScore(achiveScore);
+                float achieveScore = treasureScore * ChallengeManager.Instance.nowRoom;
+                Player.Instance.AddScore(achieveScore);
                 Player.Instance.GrabTreasure();
 
                 Instantiate(sandEffects[0], sandEffectPos, sandEffects[0].gameObject.transform.rotation);
@@ -698,37 +698,37 @@ namespace zalreren
             // ポインタ更新
             int nextID = -1;
 			int fwdID = -1;
-			int befQID = -1;			
+			int backID = -1;			
 			switch(roomID)
 			{
 			case 0:
 				nextID = 1;
 				fwdID = 2;
-				befQID = 3;
+				backID = 3;
 				break;
 			
 			case 1:
 				nextID = 2;
 				fwdID = 3;
-				befQID = 1;
+				backID = 1;
 				break;
 				
 			case 2:
 				nextID = 3;
 				fwdID = 1;
-				befQID = 2;
+				backID = 2;
 				break;
 				
 			case 3:
 				nextID = 1;
 				fwdID = 2;
-				befQID = 3;
+				backID = 3;
 				break;
 			}
 
             roomID = nextID;
             room[1] = roomArray[fwdID];                       // 前のステージ
-            room[2] = roomArray[befQID];                       // 後ろのステージ
+            room[2] = roomArray[backID];                       // 後ろのステージ
 
             room[1].guiRoom.SetScore(ChallengeManager.Instance.nowRoom + 2);
 
