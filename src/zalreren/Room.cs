@@ -175,8 +175,8 @@ namespace zalreren
 
         private void UpdateScale(Vector3 target, Vector3 fromScale)
         {
-            float xMove = (target.x - fromScale.x) / (0.25f / Time.deltaTime);
-            float yMove = (target.y - fromScale.y) / (0.25f / Time.deltaTime);
+            float xMove = (target.x - fromScale.x) / (StageData.balloonScaleTime / Time.deltaTime);
+            float yMove = (target.y - fromScale.y) / (StageData.balloonScaleTime / Time.deltaTime);
             changeScaleSpeed = new Vector3(xMove, yMove, 0);
 
             Vector3 scale = nowBalloon.transform.localScale + changeScaleSpeed;
