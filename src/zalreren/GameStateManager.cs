@@ -109,7 +109,7 @@ namespace zalreren
                     States[i].SetActive(true);
                     InitState();
 
-                    if ((int)m_NowGameState == (int)GAME_STATE.TITLE || m_NowGameState == GAME_STATE.GAME)
+                    if (m_NowGameState == GAME_STATE.TITLE || m_NowGameState == GAME_STATE.GAME)
                     {
                         Glow.SetActive(false);
                     }
