@@ -15,28 +15,28 @@ namespace zalreren
             if (SingletonMonoBehaviour<SystemManager>.Instance.getNowPlayMode() == PLAY_MODE.ENDLESS)
             {
                 int totalRoomCount = SingletonMonoBehaviour<StageManager>.Instance.totalRoomCount;
-                int num = totalRoomCount / levelInterval;
-                if (num >= (int)max)
+                int levelIndex = totalRoomCount / levelInterval;
+                if (levelIndex >= (int)max)
                 {
                     this.level = (eLevel)UnityEngine.Random.Range((int)(max - 2), (int)max);
                 }
                 else
                 {
-                    this.level = (eLevel)num;
+                    this.level = (eLevel)levelIndex;
                 }
             }
             else
             {
-                int num2 = SingletonMonoBehaviour<ChallengeManager>.Instance.totalRoomCount;
+                int totalRoomCount = SingletonMonoBehaviour<ChallengeManager>.Instance.totalRoomCount;
                 this.levelInterval = SingletonMonoBehaviour<ChallengeManager>.Instance.levelInterval;
-                int num3 = (int)min + num2 / this.levelInterval;
-                if (num3 >= (int)max)
+                int levelIndex = (int)min + totalRoomCount / this.levelInterval;
+                if (levelIndex >= (int)max)
                 {
                     this.level = max;
                 }
                 else
                 {
-                    this.level = (eLevel)num3;
+                    this.level = (eLevel)levelIndex;
                 }
             }
             this.makeAnswer();
@@ -47,28 +47,28 @@ namespace zalreren
             {
                 Debug.Log("BUG!!! getRandomNumbers");
             }
-            int[] array = new int[y - x + 1];
-            int[] array2 = new int[n];
-            for (int i = 0; i < array.Length; i++)
+            int[] numbers = new int[y - x + 1];
+            int[] picked = new int[n];
+            for (int i = 0; i < numbers.Length; i++)
             {
-                array[i] = i + x;
+                numbers[i] = i + x;
             }
-            for (int j = 0; j < array.Length; j++)
+            for (int j = 0; j < numbers.Length; j++)
             {
-                int y2 = UnityEngine.Random.Range(0, array.Length);
-                this.swap(j, y2, array);
+                int other = UnityEngine.Random.Range(0, numbers.Length);
+                this.swap(j, other, numbers);
             }
-            for (int l = 0; l < n; l++)
+            for (int k = 0; k < n; k++)
             {
-                array2[l] = array[l];
+                picked[k] = numbers[k];
             }
-            return array2;
+            return picked;
         }
         protected void swap(int x, int y, int[] array)
         {
-            int num = array[y];
+            int tmp = array[y];
             array[y] = array[x];
-            array[x] = num;
+            array[x] = tmp;
         }
     }
 }

@@ -25,12 +25,12 @@ namespace zalreren
         protected override void makeAnswer()
         {
             base.makeAnswer();
-            int num = UnityEngine.Random.Range(0, this.adjustGridSize[(int)this.level].GridSize.Length);
-            this.answer.gridSize = this.adjustGridSize[(int)this.level].GridSize[num];
+            int gridIndex = UnityEngine.Random.Range(0, this.adjustGridSize[(int)this.level].GridSize.Length);
+            this.answer.gridSize = this.adjustGridSize[(int)this.level].GridSize[gridIndex];
             this.answer.routeLength = this.adjustRouteLength[(int)this.level];
             this.answer.limitTurn = this.adjustLimitTurn[(int)this.level];
-            int num2 = (int)this.answer.gridSize.x * (int)this.answer.gridSize.y;
-            this.answer.startPos = UnityEngine.Random.Range(0, num2);
+            int cellCount = (int)this.answer.gridSize.x * (int)this.answer.gridSize.y;
+            this.answer.startPos = UnityEngine.Random.Range(0, cellCount);
         }
     }
 }
