@@ -101,8 +101,8 @@ namespace zalreren
 			var vFirstPos = Vector3.zero;
 			var vPos = Vector3.zero;
 
-		   	vFirstPos.x = -( ( m_GridSize[0] - (float)1 ) / 2.0f )*m_FrameSize;
-		    vFirstPos.y =  ( m_GridSize[1] - (float)1 ) / 2.0f*m_FrameSize;
+		   	vFirstPos.x = -( ( m_GridSize[0] - 1 ) / 2.0f )*m_FrameSize;
+		    vFirstPos.y =  ( m_GridSize[1] - 1 ) / 2.0f*m_FrameSize;
 		    m_isNG = false;
 
 		    for( int i = 0; i < m_GridNum; i++ ) {
@@ -131,14 +131,14 @@ namespace zalreren
 			isActive = true;
 			state = eGimmickState.Wait;
 
-			Color hoge;
-			hoge = new Color();
-			hoge.a = 0f;
+			Color transparent;
+			transparent = new Color();
+			transparent.a = 0f;
 		    for( int i = 1; i < m_AnswerRoute.Length + 1; i++ ) {
 		        if( !SnakeArray[ i ] ) {
 		            continue;
 		        }
-				SnakeArray[ i ].GetComponent<SpriteRenderer>().color = hoge;
+				SnakeArray[ i ].GetComponent<SpriteRenderer>().color = transparent;
 		    }
 
 			for(int i=0; i<m_GridNum; i++) {
@@ -355,9 +355,9 @@ namespace zalreren
 	    /// </summary>
 		void Routing()
 		{
-		    int nHoge;
+		    int nDirNum;
 		    bool[] isUDLR = new bool[ 4 ] ;
-			bool[] isExit = new bool[m_GridNum];
+			bool[] isFree = new bool[m_GridNum];
 
 			// 現在位置
 		    int nCursor = m_StartPos;
@@ -369,52 +369,52 @@ namespace zalreren
 				nRouteLength = m_GridNum;
 			}
 			for( int i = 0; i < m_GridNum; i++ ) {
-				isExit[ i ] = true;
+				isFree[ i ] = true;
 			}
-			isExit[m_StartPos] = false;
+			isFree[m_StartPos] = false;
 
 		    m_AnswerRoute = new ROUTE_DIR[nRouteLength];
 
 			for( int i = 0; i < nRouteLength; i++ ) {
-				nHoge = 4;
+				nDirNum = 4;
 		        isUDLR[ 0 ] = isUDLR[ 1 ] = isUDLR[ 2 ] = isUDLR[ 3 ] = true;
 
 		        if( nCursor % m_GridSize[0] == 0 ) {            	//左端
 		            isUDLR[ 2 ] = false;
-		            nHoge--;
+		            nDirNum--;
 		        } else if( nCursor % m_GridSize[0] == m_GridSize[0] - 1 ) {	//右端
 		            isUDLR[ 3 ] = false;
-		            nHoge--;
+		            nDirNum--;
 		        } if( nCursor / m_GridSize[0] == 0 ) {
 		            isUDLR[ 0 ] = false;
-		            nHoge--;
+		            nDirNum--;
 		        } else if( nCursor / m_GridSize[0] == m_GridSize[1] - 1 ) {
 		            isUDLR[ 1 ] = false;
-		            nHoge--;
+		            nDirNum--;
 		        }
 
-		        if( isUDLR[ 0 ] && !isExit[ nCursor - m_GridSize[0] ]) {
+		        if( isUDLR[ 0 ] && !isFree[ nCursor - m_GridSize[0] ]) {
 		            isUDLR[ 0 ] = false;
-		            nHoge--;
+		            nDirNum--;
 		        }
-		        if( isUDLR[ 1 ] && !isExit[ nCursor + m_GridSize[0] ]) {
+		        if( isUDLR[ 1 ] && !isFree[ nCursor + m_GridSize[0] ]) {
 		            isUDLR[ 1 ] = false;
-		            nHoge--;
+		            nDirNum--;
 		        }
-		        if( isUDLR[ 2 ] && !isExit[ nCursor-1 ]) {
+		        if( isUDLR[ 2 ] && !isFree[ nCursor-1 ]) {
 		            isUDLR[ 2 ] = false;
-		            nHoge--;
+		            nDirNum--;
 		        }
-		        if( isUDLR[ 3 ] && !isExit[ nCursor+1 ]) {
+		        if( isUDLR[ 3 ] && !isFree[ nCursor+1 ]) {
 		            isUDLR[ 3 ] = false;
-		            nHoge--;
+		            nDirNum--;
 		        }
 
-		        int nRand = Random.Range( 0, nHoge );
+		        int nRand = Random.Range( 0, nDirNum );
 
 		        m_AnswerRoute[i] = ROUTE_DIR.NO_ROUTE;
 
-				if( nHoge > 0 ) {
+				if( nDirNum > 0 ) {
 			        for( int j = 0; j < 4; j++ ) {
 			            if( !isUDLR[ j ] ) {
 			                continue;
@@ -430,19 +430,19 @@ namespace zalreren
 		        switch( (int)m_AnswerRoute[i] ) {
 		            case (int)ROUTE_DIR.UP:
 		                nCursor -= m_GridSize[0];
-		                isExit[ nCursor ] = false;
+		                isFree[ nCursor ] = false;
 		                break;
 		            case (int)ROUTE_DIR.DOWN:
 		                nCursor += m_GridSize[0];
-		                isExit[ nCursor ] = false;
+		                isFree[ nCursor ] = false;
 		                break;
 		            case (int)ROUTE_DIR.LEFT:
 		                nCursor -= 1;
-		                isExit[ nCursor ] = false;
+		                isFree[ nCursor ] = false;
 		                break;
 		            case (int)ROUTE_DIR.RIGHT:
 		                nCursor += 1;
-		                isExit[ nCursor ] = false;
+		                isFree[ nCursor ] = false;
 		                break;
 					case (int)ROUTE_DIR.NO_ROUTE:
 						break;
@@ -457,10 +457,10 @@ namespace zalreren
 		    Quaternion tmpQ;
 		    int i;
 		    int nNext;
-		    int nCP1;
-		    int nCP2;
+		    int nStraight;
+		    int nCorner;
 
-		    nCP1 = nCP2 = 0;
+		    nStraight = nCorner = 0;
 		    nNext = m_StartPos;
 		    int nLoop = 0;
 
@@ -512,8 +512,8 @@ namespace zalreren
 
 		        if( m_AnswerRoute[ i - 1 ] == m_AnswerRoute[ i ] ) {
 		            //直線用
-		            SnakeArray[ i ] = objParent.transform.GetChild(1).GetChild(2).GetChild(nCP1).gameObject;
-		            nCP1++;
+		            SnakeArray[ i ] = objParent.transform.GetChild(1).GetChild(2).GetChild(nStraight).gameObject;
+		            nStraight++;
 		            switch( ( int )m_AnswerRoute[ i ] ) {
 		                case ( int )ROUTE_DIR.UP:
 		                case ( int )ROUTE_DIR.DOWN:
@@ -526,8 +526,8 @@ namespace zalreren
 		            }
 		        } else {
 		            //コーナー用
-		            SnakeArray[ i ] = objParent.transform.GetChild(1).GetChild(3).GetChild(nCP2).gameObject;
-		            nCP2++;
+		            SnakeArray[ i ] = objParent.transform.GetChild(1).GetChild(3).GetChild(nCorner).gameObject;
+		            nCorner++;
 
 		            tmpQ = Quaternion.identity;
 
