@@ -48,7 +48,7 @@ namespace zalreren
         public float TestSquarePos;
         public float TestRot;
         float m_WaitTimer;
-        int m_MoveStuck;
+        int m_MoveStack;
 
         float m_Shadow_Alpha = 0.4f;
         float m_Shadow_Speed = 0.02f;
@@ -86,7 +86,7 @@ namespace zalreren
             m_isFirstTouch = false;
             m_isMove = false;
             m_WaitTimer = 0f;
-            m_MoveStuck = 0;
+            m_MoveStack = 0;
 
             m_SelectPos = 0;
             m_NowLayer = 0;
@@ -100,7 +100,7 @@ namespace zalreren
             objAnswerShadow[1] = objParent.transform.GetChild(7).transform.GetChild(1).gameObject;
             objAnswerShadow[2] = objParent.transform.GetChild(7).transform.GetChild(2).gameObject;
 
-            for(int i = 0; i < 3; i++) {
+            for(int i = 0; i < TABLE_MAX; i++) {
                 m_Tables[i].Table = objParent.transform.GetChild(i).gameObject;
                 
                 for(int j = 0; j < m_AllSquare; j++) {
@@ -140,7 +140,7 @@ namespace zalreren
         {
             base.InitOver ();
 
-            Color halfBlack = new Color (0f, 0f, 0f, 0f);
+            Color transparent = new Color (0f, 0f, 0f, 0f);
 
             isActive = false;
             state = eGimmickState.Wait;
@@ -159,7 +159,7 @@ namespace zalreren
                 objAnswerShadow [i].transform.position = m_OutPos;
                 SpriteRenderer sr_shadow = objAnswerShadow [i].transform.GetChild (0).transform.GetChild (0).transform.GetComponent<SpriteRenderer> ();
                 SpriteRenderer sr_shadowchild = objAnswerShadow [i].transform.GetChild (0).GetComponent<SpriteRenderer> ();
-                Color alpha = halfBlack;
+                Color alpha = transparent;
                 sr_shadowchild.color = alpha;
                 sr_shadow.color = alpha;
             }
@@ -168,7 +168,7 @@ namespace zalreren
             {
                 SpriteRenderer sr_shadow = objShadow.transform.GetChild (0).transform.GetChild (0).transform.GetComponent<SpriteRenderer> ();
                 SpriteRenderer sr_shadowchild = objShadow.transform.GetChild (0).GetComponent<SpriteRenderer> ();
-                Color alpha = halfBlack;
+                Color alpha = transparent;
                 sr_shadowchild.color = alpha;
                 sr_shadow.color = alpha;
             }
@@ -213,7 +213,7 @@ namespace zalreren
                 }
 
                 m_isFirstTouch = false;
-                m_MoveStuck = 0;
+                m_MoveStack = 0;
 
             }
 
@@ -233,22 +233,22 @@ namespace zalreren
 
             if (m_WaitTimer <= 0f) {
                 Vector3 nowangle = m_Piece.transform.eulerAngles;
-                int num = 0;
+                int steps = 0;
 
-                float f = (SingletonMonoBehaviour<InputManager>.Instance.getTouchPos () - m_FirstTouchPos).x;
+                float dragX = (SingletonMonoBehaviour<InputManager>.Instance.getTouchPos () - m_FirstTouchPos).x;
 
-                num = (int)f;
-                num /= m_Move_Pow;
-                m_MoveStuck += num;
+                steps = (int)dragX;
+                steps /= m_Move_Pow;
+                m_MoveStack += steps;
 
-                if (m_MoveStuck != 0) {
+                if (m_MoveStack != 0) {
                     m_WaitTimer = m_Move_Wait;
-                    if (m_MoveStuck > 0) {
+                    if (m_MoveStack > 0) {
                         m_SelectPos++;
-                        m_MoveStuck--;
+                        m_MoveStack--;
                     } else {
                         m_SelectPos--;
-                        m_MoveStuck++;
+                        m_MoveStack++;
                     }
 
                     if (m_SelectPos < 0) {
@@ -285,7 +285,7 @@ namespace zalreren
 
         void FieldSetting() {
             Vector3 pos = Vector3.zero;
-            Vector3 rorz = Vector3.zero;
+            Vector3 rot = Vector3.zero;
 
             pos = new Vector3 (0f, -1f, -2f);
 
@@ -297,8 +297,8 @@ namespace zalreren
 
                 for(int j = 0; j < m_AllSquare; j++)
                 {
-                    rorz.z = -(18 * j);
-                    m_Tables [i].Square [j].transform.parent.transform.eulerAngles = rorz;
+                    rot.z = -(18 * j);
+                    m_Tables [i].Square [j].transform.parent.transform.eulerAngles = rot;
 
                     if (j < 3 || j >= (m_AllSquare - 3)) {
                         col.r = col.g = col.b = 0.6f;
@@ -317,8 +317,8 @@ namespace zalreren
                 }
             }
 
-            rorz.z = -90f;
-            m_Piece.transform.eulerAngles = rorz;
+            rot.z = -90f;
+            m_Piece.transform.eulerAngles = rot;
             m_Piece.transform.position = pos;
             pos = new Vector3(Layer_Pos[0], 0f, -0.2f);
             m_Piece.transform.GetChild(0).transform.localPosition = pos;
@@ -331,9 +331,9 @@ namespace zalreren
 
             if (isDemoPlay) {
                 objShadow.transform.position = m_Piece.transform.position;
-                rorz = objShadow.transform.eulerAngles;
-                rorz.z = -(18 * 3) - (18 * m_Answer [m_NowLayer]);
-                objShadow.transform.eulerAngles = rorz;
+                rot = objShadow.transform.eulerAngles;
+                rot.z = -(18 * 3) - (18 * m_Answer [m_NowLayer]);
+                objShadow.transform.eulerAngles = rot;
                 pos = new Vector3 (Layer_Pos [m_NowLayer], 0f, -0.2f - 1.98f);
                 objShadow.transform.GetChild (0).transform.localPosition = pos;
             }
@@ -391,9 +391,9 @@ namespace zalreren
 
             if (isDemoPlay) {
                 objShadow.transform.position = m_Piece.transform.position;
-                Vector3 rorz = objShadow.transform.eulerAngles;
-                rorz.z = -(18 * 3) - (18 * m_Answer [m_NowLayer]);
-                objShadow.transform.eulerAngles = rorz;
+                Vector3 rot = objShadow.transform.eulerAngles;
+                rot.z = -(18 * 3) - (18 * m_Answer [m_NowLayer]);
+                objShadow.transform.eulerAngles = rot;
                 Vector3 pos = new Vector3 (Layer_Pos [m_NowLayer], 0f, -0.18f);
                 objShadow.transform.GetChild (0).transform.localPosition = pos;
 
@@ -422,9 +422,9 @@ namespace zalreren
 
                 for (int i = 0; i < m_AnswerNum; i++) {
                     objAnswerShadow [i].transform.position = m_Piece.transform.position;
-                    Vector3 rorz = objShadow.transform.eulerAngles;
-                    rorz.z = -(18 * 3) - (18 * m_Answer[i]);
-                    objAnswerShadow [i].transform.eulerAngles = rorz;
+                    Vector3 rot = objShadow.transform.eulerAngles;
+                    rot.z = -(18 * 3) - (18 * m_Answer[i]);
+                    objAnswerShadow [i].transform.eulerAngles = rot;
                     Vector3 pos = new Vector3 (Layer_Pos [i], 0f, -0.18f);
                     objAnswerShadow [i].transform.GetChild (0).transform.localPosition = pos;
 

@@ -72,7 +72,7 @@ namespace zalreren
 
 			this.m_Filter.transform.position = this.m_OutPos;
 
-			for (int i = 0; i < 3; i++)
+			for (int i = 0; i < TABLE_MAX; i++)
 			{
 				Vector3 eulerPos = Vector3.zero;
 				this.m_Tables[i].Table.transform.position = this.m_OutPos;
