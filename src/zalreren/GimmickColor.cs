@@ -7,7 +7,7 @@ namespace zalreren
         // ID配列
         GameObject[] ColorButtonArray;
         // カラーボタンの座標データ配列
-        Vector3[] colorButonPos = {
+        Vector3[] colorButtonPos = {
             new Vector3(-0.8f, -0.19f, -1f),
             new Vector3(0.8f, -0.19f, -1f),
             new Vector3(0f, -0.19f, -1f),
@@ -101,7 +101,7 @@ namespace zalreren
                 }
 
                 // オブジェクトに座標を入れよう
-                Vector3 pos = colorButonPos[posId[i]];
+                Vector3 pos = colorButtonPos[posId[i]];
                 ColorButtonArray[i].transform.position = pos;
 
                 buttonColor[i] = ColorButtonArray[i].GetComponent<SpriteRenderer>().color;
@@ -253,33 +253,33 @@ namespace zalreren
         // answerIDに含まれているかを判定する関数 - true
         private bool isContainsAnswer()
         {
-            bool flag = false;
+            bool found = false;
 
             for (int i = 0; i < answerID.Length; i++)
             {
                 if (SingletonMonoBehaviour<InputManager>.Instance.touchObject == ColorButtonArray[answerID[i]])
                 {
-                    flag = true;
+                    found = true;
                     break;
                 }
             }
 
-            return flag;
+            return found;
         }
 
         private bool isContainsAnswerID(int id)
         {
-            bool flag = false;
+            bool found = false;
             for (int i = 0; i < answerID.Length; i++)
             {
                 if (answerID[i] == id)
                 {
-                    flag = true;
+                    found = true;
                     break;
                 }
             }
 
-            return flag;
+            return found;
         }
 
         // xからyの中からランダムにnこ選び出して配列にして返す

@@ -93,9 +93,9 @@ namespace zalreren
                     break;
 
                 case eObjectColorState.AlphaDown:
-                    Color color2 = glow.GetComponent<SpriteRenderer>().color;
-                    color2.a -= (1 / (demoTime *1f/3f /Time.deltaTime));
-                    glow.GetComponent<SpriteRenderer>().color = color2;
+                    Color glowColor = glow.GetComponent<SpriteRenderer>().color;
+                    glowColor.a -= (1 / (demoTime *1f/3f /Time.deltaTime));
+                    glow.GetComponent<SpriteRenderer>().color = glowColor;
 
                     if (glow.GetComponent<SpriteRenderer>().color.a <= 0.15f)
                     {
