@@ -26,17 +26,16 @@ namespace zalreren
             this.setAnswer();
             this.answer.cardKind = this.getCardKind();
             this.answer.cardKindOrder = new eCard[6];
-            eCard[] array = this.getCardKindOrder();
+            eCard[] kindOrder = this.getCardKindOrder();
             for (int i = 0; i < this.answer.cardKindOrder.Length; i++)
             {
-                this.answer.cardKindOrder[i] = array[i];
+                this.answer.cardKindOrder[i] = kindOrder[i];
             }
         }
         private void setAnswer()
         {
             this.answer.answerID = new int[this.answer.answerNum];
-            AnswerCard.eAnswerPos eAnswerPos = this.adjustAnswerPos[(int)this.level];
-            switch (eAnswerPos)
+            switch (this.adjustAnswerPos[(int)this.level])
             {
             case AnswerCard.eAnswerPos.Random:
             {
@@ -49,8 +48,7 @@ namespace zalreren
             }
             case AnswerCard.eAnswerPos.Near:
             {
-                int[] randomNumbers2 = this.getRandomNumbers(0, 5, 1);
-                this.answer.answerID[0] = randomNumbers2[0];
+                this.answer.answerID[0] = this.getRandomNumbers(0, 5, 1)[0];
                 if (this.answer.answerNum == 2)
                 {
                     int[] nearPosArray = this.getNearPosArray(this.answer.answerID[0]);
@@ -58,22 +56,21 @@ namespace zalreren
                 }
                 if (this.answer.answerNum == 3)
                 {
-                    int[] nearPosArray2 = this.getNearPosArray(this.answer.answerID[0]);
-                    this.answer.answerID[1] = this.getRandomNumbersFromArray(nearPosArray2, 1)[0];
-                    int[] nearPosArray3 = this.getNearPosArray(this.answer.answerID[1]);
-                    int num = this.answer.answerID[0];
-                    while (num == this.answer.answerID[0])
+                    int[] nearPosArray = this.getNearPosArray(this.answer.answerID[0]);
+                    this.answer.answerID[1] = this.getRandomNumbersFromArray(nearPosArray, 1)[0];
+                    int[] secondNearPosArray = this.getNearPosArray(this.answer.answerID[1]);
+                    int thirdID = this.answer.answerID[0];
+                    while (thirdID == this.answer.answerID[0])
                     {
-                        num = this.getRandomNumbersFromArray(nearPosArray3, 1)[0];
+                        thirdID = this.getRandomNumbersFromArray(secondNearPosArray, 1)[0];
                     }
-                    this.answer.answerID[2] = num;
+                    this.answer.answerID[2] = thirdID;
                 }
                 break;
             }
             case AnswerCard.eAnswerPos.Far:
             {
-                int[] randomNumbers3 = this.getRandomNumbers(0, 5, 1);
-                this.answer.answerID[0] = randomNumbers3[0];
+                this.answer.answerID[0] = this.getRandomNumbers(0, 5, 1)[0];
                 if (this.answer.answerNum == 2)
                 {
                     int[] farPosArray = this.getFarPosArray(this.answer.answerID[0]);
@@ -93,12 +90,12 @@ namespace zalreren
         }
         private eCard getCardKind()
         {
-            int num = UnityEngine.Random.Range(0, 3);
-            if (num == 0)
+            int kind = UnityEngine.Random.Range(0, 3);
+            if (kind == 0)
             {
                 return eCard.Star;
             }
-            if (num == 1)
+            if (kind == 1)
             {
                 return eCard.Moon;
             }
@@ -106,25 +103,25 @@ namespace zalreren
         }
         private eCard[] getCardKindOrder()
         {
-            eCard[] array = new eCard[this.answer.cardKindOrder.Length];
-            for (int i = 0; i < array.Length; i++)
+            eCard[] order = new eCard[this.answer.cardKindOrder.Length];
+            for (int i = 0; i < order.Length; i++)
             {
                 eCard cardKind = this.answer.cardKind;
                 while (cardKind == this.answer.cardKind)
                 {
                     cardKind = this.getCardKind();
                 }
-                array[i] = cardKind;
+                order[i] = cardKind;
             }
             for (int j = 0; j < this.answer.answerID.Length; j++)
             {
-                array[this.answer.answerID[j]] = this.answer.cardKind;
+                order[this.answer.answerID[j]] = this.answer.cardKind;
             }
-            return array;
+            return order;
         }
         private int[] getRandomNumbersFromArray(int[] array, int n)
         {
-            int[] array2 = new int[n];
+            int[] result = new int[n];
             for (int i = 0; i < array.Length; i++)
             {
                 int y = UnityEngine.Random.Range(0, array.Length);
@@ -132,9 +129,9 @@ namespace zalreren
             }
             for (int j = 0; j < n; j++)
             {
-                array2[j] = array[j];
+                result[j] = array[j];
             }
-            return array2;
+            return result;
         }
         private int[] getNearPosArray(int id)
         {
@@ -214,8 +211,7 @@ namespace zalreren
             this.solid[7].answerID = new int[] { 0, 2, 5 };
             this.solid[8].answerID = new int[] { 1, 3, 5 };
             this.solid[9].answerID = new int[] { 0, 2, 4 };
-            int num = UnityEngine.Random.Range(0, 10);
-            return this.solid[num].answerID;
+            return this.solid[UnityEngine.Random.Range(0, 10)].answerID;
         }
         public enum eAnswerPos
         {

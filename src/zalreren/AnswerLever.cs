@@ -18,38 +18,38 @@ namespace zalreren
             this.answer.answerDir = new eDirection[this.answer.answerMaxID];
             if (this.level == eLevel.Level0)
             {
-                eDirection eDirection = (eDirection)UnityEngine.Random.Range(0, 2);
+                eDirection dir = (eDirection)UnityEngine.Random.Range(0, 2);
                 for (int i = 0; i < this.answer.answerMaxID; i++)
                 {
-                    this.answer.answerDir[i] = eDirection;
+                    this.answer.answerDir[i] = dir;
                 }
             }
             else
             {
-                eDirection eDirection2 = eDirection.None;
-                eDirection eDirection3 = eDirection.None;
-                int num = 0;
+                eDirection dir = eDirection.None;
+                eDirection prevDir = eDirection.None;
+                int repeatCount = 0;
                 for (int j = 0; j < this.answer.answerMaxID; j++)
                 {
                     do
                     {
-                        eDirection2 = (eDirection)UnityEngine.Random.Range(0, 2);
+                        dir = (eDirection)UnityEngine.Random.Range(0, 2);
                         if (j == 0)
                         {
-                            eDirection3 = eDirection2;
+                            prevDir = dir;
                         }
                     }
-                    while (eDirection3 == eDirection2 && num > 1);
-                    if (eDirection3 == eDirection2)
+                    while (prevDir == dir && repeatCount > 1);
+                    if (prevDir == dir)
                     {
-                        num++;
+                        repeatCount++;
                     }
                     else
                     {
-                        num = 0;
+                        repeatCount = 0;
                     }
-                    this.answer.answerDir[j] = eDirection2;
-                    eDirection3 = eDirection2;
+                    this.answer.answerDir[j] = dir;
+                    prevDir = dir;
                 }
             }
         }

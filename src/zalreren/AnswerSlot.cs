@@ -24,23 +24,23 @@ namespace zalreren
             }
             else if (this.level == eLevel.Level2 || this.level == eLevel.Level4)
             {
-                this.answer.answerID = this.getRandomNumbers(0, 9, this.answer.answerMaxID);
+                this.answer.answerID = this.getRandomNumbers(MIN_SLOT, MAX_SLOT, this.answer.answerMaxID);
             }
             else
             {
-                bool flag = true;
+                bool canRepeatFirst = true;
                 this.answer.answerID[0] = UnityEngine.Random.Range(1, 10);
                 for (int i = 1; i < this.answer.answerID.Length; i++)
                 {
-                    int num = 0;
-                    if (flag)
+                    int roll = 0;
+                    if (canRepeatFirst)
                     {
-                        num = UnityEngine.Random.Range(0, 10);
+                        roll = UnityEngine.Random.Range(0, 10);
                     }
-                    if (num > 4)
+                    if (roll > 4)
                     {
                         this.answer.answerID[i] = this.answer.answerID[0];
-                        flag = false;
+                        canRepeatFirst = false;
                     }
                     else
                     {

@@ -27,8 +27,7 @@ namespace zalreren
 			for(int i=0;i<transform.childCount;i++)
 			{
 				children[i] = transform.GetChild(i);
-				float n = this.interval * i ;
-				Vector3 pos = new Vector3( n , children[i].transform.localPosition.y , this.transform.localPosition.z) + firstPos;
+				Vector3 pos = new Vector3( this.interval * i , children[i].transform.localPosition.y , this.transform.localPosition.z) + firstPos;
 				children[i].localPosition = pos;
 				resetPos[i] = pos;
 			}

@@ -92,8 +92,7 @@ namespace zalreren
                 	else if(ans.answer.cardKindOrder[i] == eCard.Moon)	cardKindArray[i] = cardArray[i].GetComponent<GimmickObjectCard>().CardMoon;
                 	else if(ans.answer.cardKindOrder[i] == eCard.Sun)	cardKindArray[i] = cardArray[i].GetComponent<GimmickObjectCard>().CardSun;
 
-				Vector3 pos = cardPos[i];
-                cardArray [i].transform.position = pos;
+				cardArray [i].transform.position = cardPos[i];
 
             }
 
@@ -256,9 +255,9 @@ namespace zalreren
 				}
 
                 if(isTouchColorObject(SingletonMonoBehaviour<InputManager>.Instance.touchObject)) {
-                    GameObject obj = cardKindArray[getTouchCardID(SingletonMonoBehaviour<InputManager>.Instance.touchObject)];
-                    obj.GetComponent<GimmickObjectCardAnimation>().startAlphaAnim();
-                    obj.GetComponent<GimmickObjectCardAnimation>().startFrameAnim();
+                    GameObject touchedCardKind = cardKindArray[getTouchCardID(SingletonMonoBehaviour<InputManager>.Instance.touchObject)];
+                    touchedCardKind.GetComponent<GimmickObjectCardAnimation>().startAlphaAnim();
+                    touchedCardKind.GetComponent<GimmickObjectCardAnimation>().startFrameAnim();
                 }
             }
 
@@ -305,13 +304,13 @@ namespace zalreren
             return false;
         }
 
-        private bool isTouchColorObject(GameObject button) {
+        private bool isTouchColorObject(GameObject touched) {
             for (int i = 0; i < cardArray.Length; i++)
             {
-				if(button == null){
+				if(touched == null){
 					continue;
 				}
-                if(cardArray[i] == button){
+                if(cardArray[i] == touched){
                     return true;
                 }
             }
@@ -319,21 +318,21 @@ namespace zalreren
         }
 
         private bool isContainsAnswer() {
-            bool flg = false;
+            bool found = false;
             for (int i = 0; i < answerID.Length; i++)
             {
                 if(SingletonMonoBehaviour<InputManager>.Instance.touchObject == cardArray[answerID[i]])
                 {
-                    flg = true;
+                    found = true;
                     break;
                 }
             }
-            return flg;
+            return found;
         }
 
-        private int getTouchCardID(GameObject obj){
+        private int getTouchCardID(GameObject touched){
             for(int i = 0; i < cardArray.Length; i++) {
-                if(obj == cardArray[i]) {
+                if(touched == cardArray[i]) {
                     return i;
                 }
             }

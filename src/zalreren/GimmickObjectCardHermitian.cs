@@ -80,7 +80,7 @@ namespace zalreren
         //始点取得
         public void startHermitian()
         {
-            firstPos = (Vector2)gameObject.transform.position;
+            firstPos = gameObject.transform.position;
             isHermitian = true;
             cnt = 0;
         }

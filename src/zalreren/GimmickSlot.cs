@@ -99,11 +99,11 @@ namespace zalreren
 			}
 
 			// 答えが2つの時は少し左にずらす
-			Vector3 basePos2 = basePos;
-			if(answerMaxID < 3) basePos2 = new Vector3( basePos.x + 0.2f , basePos.y , basePos.z );
+			Vector3 slotBasePos = basePos;
+			if(answerMaxID < 3) slotBasePos = new Vector3( basePos.x + 0.2f , basePos.y , basePos.z );
 
 			OffsetSlot(slotDemoArray , demoPos , demoOffset);
-			OffsetSlot(slotArray , basePos2 , baseOffset);
+			OffsetSlot(slotArray , slotBasePos , baseOffset);
 			slotButton.transform.position = buttonPos;
 
 			this.timer = 0f;

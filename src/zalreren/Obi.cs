@@ -25,13 +25,13 @@ namespace zalreren
 				
 
 				for (int i = 0; i < 5; i++) {
-					GameObject obj = Instantiate(TBObiPrefab) as GameObject;
-					obj.transform.parent = transform;
-					obj.transform.localPosition = new Vector3(0, -verOffsetY-(i*obiSize), obiOffsetZ);
+					GameObject bottomObi = Instantiate(TBObiPrefab) as GameObject;
+					bottomObi.transform.parent = transform;
+					bottomObi.transform.localPosition = new Vector3(0, -verOffsetY-(i*obiSize), obiOffsetZ);
 
-					GameObject obj2 = Instantiate(TBObiPrefab) as GameObject;
-					obj2.transform.parent = transform;
-					obj2.transform.localPosition = new Vector3(0, verOffsetY+(i*obiSize), obiOffsetZ);
+					GameObject topObi = Instantiate(TBObiPrefab) as GameObject;
+					topObi.transform.parent = transform;
+					topObi.transform.localPosition = new Vector3(0, verOffsetY+(i*obiSize), obiOffsetZ);
 				}
 
 				
@@ -39,13 +39,13 @@ namespace zalreren
 				
 				
 				for (int i = 0; i < 5; i++) {
-					GameObject obj = Instantiate(LRObiPrefab) as GameObject;
-					obj.transform.parent = transform;
-					obj.transform.localPosition = new Vector3(horOffsetX+(i*obiSize), 0, obiOffsetZ);
+					GameObject rightObi = Instantiate(LRObiPrefab) as GameObject;
+					rightObi.transform.parent = transform;
+					rightObi.transform.localPosition = new Vector3(horOffsetX+(i*obiSize), 0, obiOffsetZ);
 					
-					GameObject obj2 = Instantiate(LRObiPrefab) as GameObject;
-					obj2.transform.parent = transform;
-					obj2.transform.localPosition = new Vector3(-horOffsetX-(i*obiSize), 0, obiOffsetZ);
+					GameObject leftObi = Instantiate(LRObiPrefab) as GameObject;
+					leftObi.transform.parent = transform;
+					leftObi.transform.localPosition = new Vector3(-horOffsetX-(i*obiSize), 0, obiOffsetZ);
 				}
 				
 
