@@ -19,7 +19,7 @@ namespace zalreren
             UNLOCK
         }
         private const float upAlphaTime = 0.3f;
-        private const float firstAplha = 0.1f;
+        private const float firstAlpha = 0.1f;
         private GUINumber bestScoreClass;
         private GUINumber stageNumClass;
         public int stageNum;
@@ -50,7 +50,7 @@ namespace zalreren
             {
                 this.alphaTimer = 0f;
                 this.isOverClearPerform = false;
-                this.upAlpha = 0.1f;
+                this.upAlpha = firstAlpha;
                 this.selectStageBlue.GetComponent<GUIStageSelectBlue>().setMaterialBlue(this.selectStageBlue.GetComponent<GUIStageSelectBlue>().normalMaterial);
                 this.setActiveBlue(false);
                 this.setAlpha(1f);
@@ -63,7 +63,7 @@ namespace zalreren
                 this.isCanPlay = true;
                 this.alphaTimer = 0f;
                 this.isOverClearPerform = false;
-                this.upAlpha = 0.1f;
+                this.upAlpha = firstAlpha;
                 this.selectStageBlue.GetComponent<GUIStageSelectBlue>().setMaterialBlue(this.selectStageBlue.GetComponent<GUIStageSelectBlue>().entityMaterial);
                 this.setActiveBlue(true);
                 this.setAlpha(1f);
@@ -72,7 +72,7 @@ namespace zalreren
             }
             this.alphaTimer = 0f;
             this.isOverClearPerform = false;
-            this.upAlpha = 0.1f;
+            this.upAlpha = firstAlpha;
             this.selectStageBlue.GetComponent<GUIStageSelectBlue>().setMaterialBlue(this.selectStageBlue.GetComponent<GUIStageSelectBlue>().entityMaterial);
             this.setActiveBlue(false);
             if (this.stageNum == 1 || this.stageNum == SingletonMonoBehaviour<SystemManager>.Instance.gameData.GetComponent<GameData>().getClearStageNum() + 1)
@@ -82,7 +82,7 @@ namespace zalreren
                 return;
             }
             this.isCanPlay = false;
-            this.setAlpha(0.1f);
+            this.setAlpha(firstAlpha);
             this.state = GUIStageSelect.GUI_SELECT_STATE.WAIT;
         }
         private void Update()
@@ -115,14 +115,13 @@ namespace zalreren
                     }
                     else
                     {
-                        GameObject gameObject = SingletonMonoBehaviour<StageSelectManager>.Instance.SelectObject.transform.GetChild(this.stageNum).gameObject;
-                        gameObject.GetComponent<GUIStageSelect>().setUnlock();
+                        SingletonMonoBehaviour<StageSelectManager>.Instance.SelectObject.transform.GetChild(this.stageNum).gameObject.GetComponent<GUIStageSelect>().setUnlock();
                     }
                 }
                 break;
             case GUIStageSelect.GUI_SELECT_STATE.UNLOCK:
                 this.alphaTimer += Time.deltaTime;
-                if (this.alphaTimer >= 0.3f)
+                if (this.alphaTimer >= upAlphaTime)
                 {
                     this.state = GUIStageSelect.GUI_SELECT_STATE.INPIUT;
                     this.isCanPlay = true;
@@ -131,7 +130,7 @@ namespace zalreren
                 }
                 else
                 {
-                    this.upAlpha += 1f / (0.3f * (1f / Time.deltaTime));
+                    this.upAlpha += 1f / (upAlphaTime * (1f / Time.deltaTime));
                     this.setAlpha(this.upAlpha);
                 }
                 break;
@@ -142,21 +141,21 @@ namespace zalreren
             Color color = this.labelStage.GetComponent<SpriteRenderer>().color;
             color.a = alpha;
             this.labelStage.GetComponent<SpriteRenderer>().color = color;
-            Color color2 = this.selectStage.GetComponent<SpriteRenderer>().color;
-            color2.a = alpha;
-            this.selectStage.GetComponent<SpriteRenderer>().color = color2;
+            Color selectStageColor = this.selectStage.GetComponent<SpriteRenderer>().color;
+            selectStageColor.a = alpha;
+            this.selectStage.GetComponent<SpriteRenderer>().color = selectStageColor;
             this.stageNumClass.gameObject.GetComponent<GUINumberAlpha>().setAlpha(alpha);
-            Color color3 = this.labelBest.GetComponent<SpriteRenderer>().color;
-            color3.a = alpha;
-            this.labelBest.GetComponent<SpriteRenderer>().color = color3;
+            Color labelBestColor = this.labelBest.GetComponent<SpriteRenderer>().color;
+            labelBestColor.a = alpha;
+            this.labelBest.GetComponent<SpriteRenderer>().color = labelBestColor;
             this.bestScoreClass.gameObject.GetComponent<GUINumberAlpha>().setAlpha(alpha);
         }
         public void setNumber(int stage, int score)
         {
             this.stageNum = stage;
             this.bestScore = score;
-            this.stageNumClass.SetScore((float)this.stageNum);
-            this.bestScoreClass.SetScore((float)this.bestScore);
+            this.stageNumClass.SetScore(this.stageNum);
+            this.bestScoreClass.SetScore(this.bestScore);
         }
         public void setClearPerform()
         {
