@@ -38,9 +38,9 @@ namespace zalreren
                 }
                 if (this.input.IsFlickVector(Vector3.left))
                 {
-                    Vector3 position2 = base.transform.position;
-                    position2.x = -1f;
-                    base.transform.position = position2;
+                    Vector3 position = base.transform.position;
+                    position.x = -1f;
+                    base.transform.position = position;
                 }
                 if (this.input.TouchUp)
                 {

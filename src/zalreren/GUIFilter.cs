@@ -16,7 +16,7 @@ namespace zalreren
             for (int i = 0; i < base.transform.childCount; i++)
             {
                 this.filters[i] = base.transform.GetChild(i).gameObject;
-                this.filters[i].transform.position = this.firstPos + new Vector3(this.interval * (float)i, 0f, 0f);
+                this.filters[i].transform.position = this.firstPos + new Vector3(this.interval * i, 0f, 0f);
             }
         }
         private void Update()

@@ -25,11 +25,11 @@ namespace zalreren
         {
             return this.scoreValue;
         }
-        public void DrawNumbers(bool flag)
+        public void DrawNumbers(bool visible)
         {
             for (int i = 0; i < this.numberObject.Length; i++)
             {
-                this.numberObject[i].SetActive(flag);
+                this.numberObject[i].SetActive(visible);
             }
         }
         public void SetScore(float score)
@@ -61,7 +61,7 @@ namespace zalreren
             this.numberObject[0] = base.transform.FindChild("number").gameObject;
             for (int i = 1; i < this.scoreDigit; i++)
             {
-                this.numberObject[i] = (GameObject)UnityEngine.Object.Instantiate(this.numberObject[0], this.numberObject[0].transform.position + new Vector3(-this.fontRange * (float)i, 0f, 0f), Quaternion.identity);
+                this.numberObject[i] = (GameObject)UnityEngine.Object.Instantiate(this.numberObject[0], this.numberObject[0].transform.position + new Vector3(-this.fontRange * i, 0f, 0f), Quaternion.identity);
                 this.numberObject[i].transform.parent = base.transform;
             }
         }
@@ -82,22 +82,22 @@ namespace zalreren
             }
             if (this.scoreValue != this.scoreValueOld || this.scoreValue == 0f)
             {
-                if (this.scoreValue > (float)this.maxValue)
+                if (this.scoreValue > this.maxValue)
                 {
-                    this.scoreValue = (float)this.maxValue;
+                    this.scoreValue = this.maxValue;
                 }
                 this.SetNumber(this.scoreValue);
-                float num = 0f;
+                float posX = 0f;
                 if (this.scoreDigit % 2 == 0)
                 {
-                    num = -this.fontRange / 2f;
+                    posX = -this.fontRange / 2f;
                 }
-                num += (float)(this.scoreDigit / 2) * this.fontRange;
+                posX += (this.scoreDigit / 2) * this.fontRange;
                 for (int i = 0; i < this.scoreDigit; i++)
                 {
                     Vector3 localPosition = this.numberObject[i].transform.localPosition;
-                    localPosition.x = num;
-                    num -= this.fontRange;
+                    localPosition.x = posX;
+                    posX -= this.fontRange;
                     this.numberObject[i].transform.localPosition = localPosition;
                 }
                 this.topNumPos = this.numberObject[this.numberObject.Length - 1].transform.localPosition;
@@ -107,17 +107,17 @@ namespace zalreren
         private void SetNumber(float value)
         {
             this.scoreValue = value;
-            int num = 0;
-            int num2 = 1;
-            for (int i = num; i < this.scoreDigit; i++)
+            int start = 0;
+            int place = 1;
+            for (int i = start; i < this.scoreDigit; i++)
             {
-                int num3 = (int)this.scoreValue % (num2 * 10) / num2;
-                if ((int)this.scoreValue / num2 == 0 && i > num && this.isDisplaySmallZero)
+                int digit = (int)this.scoreValue % (place * 10) / place;
+                if ((int)this.scoreValue / place == 0 && i > start && this.isDisplaySmallZero)
                 {
-                    num3 = 10;
+                    digit = 10;
                 }
-                this.numberObject[i].GetComponent<SpriteRenderer>().sprite = this.number[num3];
-                num2 *= 10;
+                this.numberObject[i].GetComponent<SpriteRenderer>().sprite = this.number[digit];
+                place *= 10;
             }
         }
         private int getDigit(int score)

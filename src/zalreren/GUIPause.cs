@@ -48,9 +48,9 @@ namespace zalreren
                 }
             }
         }
-        public void setPossible(bool set)
+        public void setPossible(bool possible)
         {
-            this.isPossible = set;
+            this.isPossible = possible;
             this.Glow();
         }
         public bool getPossible()

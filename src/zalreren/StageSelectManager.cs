@@ -169,7 +169,7 @@ namespace zalreren
 		//UP,DOWN移動
 		public void MoveHold( ) {
 			if( SingletonMonoBehaviour<InputManager>.Instance.TouchOn ) {
-				float num = 0.15f;
+				float step = 0.15f;
 				float thisMoveX = (SingletonMonoBehaviour<InputManager>.Instance.getTouchPos().x - oldPos.x)/200.0f;
 				float thisMoveY = (SingletonMonoBehaviour<InputManager>.Instance.getTouchPos().y - oldPos.y)/200.0f;
 			
@@ -177,11 +177,11 @@ namespace zalreren
 				moveDist += Mathf.Abs(thisMoveX) + Mathf.Abs(thisMoveY);
 
 				if( dir == eDirect.UP ) {
-					num *= -1.0f;
+					step *= -1.0f;
 				}
 			
 			
-				float moveY = SelectObject.transform.position.y + num;
+				float moveY = SelectObject.transform.position.y + step;
 				//制限
 				moveY = Mathf.Clamp( moveY, -0.2f ,4.2f );
 			
@@ -263,11 +263,11 @@ namespace zalreren
 		void OnEnable() {
 			SelectObject.transform.localPosition = firstPos;
 			
-			int num = SingletonMonoBehaviour<SystemManager>.Instance.gameData.GetComponent<GameData>().getClearStageNum() ;
-			float tNum = (num-1)/3;
+			int clearStageNum = SingletonMonoBehaviour<SystemManager>.Instance.gameData.GetComponent<GameData>().getClearStageNum() ;
+			float row = (clearStageNum-1)/3;
 
-			if( num < 16 ) SelectObject.transform.position -= new Vector3(0,(-1*tNum)*1.1f,0);
-			else SelectObject.transform.position -= new Vector3(0,(-1*(tNum-1))*1.1f,0);
+			if( clearStageNum < 16 ) SelectObject.transform.position -= new Vector3(0,(-1*row)*1.1f,0);
+			else SelectObject.transform.position -= new Vector3(0,(-1*(row-1))*1.1f,0);
 
 
 			Init();
