@@ -229,8 +229,7 @@ namespace UnityEngine
         public Coroutine StartCoroutine(IEnumerator routine) { return Engine.StartRoutine(this, routine); }
         public Coroutine StartCoroutine(string methodName, object value)
         {
-            object r = Engine.Invoke(this, methodName, value, value != null, true);
-            IEnumerator e = r as IEnumerator;
+            IEnumerator e = Engine.Invoke(this, methodName, value, value != null, true) as IEnumerator;
             if (e == null) { Engine.Report("Coroutine '" + methodName + "' couldn't be started on " + name); return null; }
             return StartCoroutine(e);
         }
