@@ -1,5 +1,5 @@
 // The example host: starts the game as a phone does and plays the player's part, one command line at a
-// time (DESIGN.md section 5), printing the device lines and one status line after each.
+// time (the README's commands), printing the device lines and one status line after each.
 using System;
 using System.Collections.Generic;
 using System.Globalization;

@@ -1,5 +1,5 @@
 // The example host's entry: loads the logo scene as a phone does, then plays the actions read from
-// standard input (one a line, DESIGN.md section 5) and prints what the player sees and hears.
+// standard input (one a line, the README's commands) and prints what the player sees and hears.
 // Optional argument: the PlayerPrefs file.
 using System;
 

@@ -22,7 +22,7 @@ namespace Tests
         }
 
         // SoundManager > BGMManager (title; stage intro with its loop part as child 0), SEManager (enter; stone,
-        // limited to 2 parallel copies), with the inspector values of SCENE.md 4. Clips run at 1000 samples/s.
+        // limited to 2 parallel copies), with the scene's inspector values. Clips run at 1000 samples/s.
         public static Rig Build()
         {
             var root = new GameObject("SoundManager");
