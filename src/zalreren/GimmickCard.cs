@@ -248,13 +248,13 @@ namespace zalreren
                         }
                     }
                 }
-				if(!isContainsAnswer() && isTouchColorObject(SingletonMonoBehaviour<InputManager>.Instance.touchObject)) {
+				if(!isContainsAnswer() && isTouchCardObject(SingletonMonoBehaviour<InputManager>.Instance.touchObject)) {
                     Debug.Log("Miss");
 					state = eGimmickState.Failure;
 					return ;
 				}
 
-                if(isTouchColorObject(SingletonMonoBehaviour<InputManager>.Instance.touchObject)) {
+                if(isTouchCardObject(SingletonMonoBehaviour<InputManager>.Instance.touchObject)) {
                     GameObject touchedCardKind = cardKindArray[getTouchCardID(SingletonMonoBehaviour<InputManager>.Instance.touchObject)];
                     touchedCardKind.GetComponent<GimmickObjectCardAnimation>().startAlphaAnim();
                     touchedCardKind.GetComponent<GimmickObjectCardAnimation>().startFrameAnim();
@@ -304,7 +304,7 @@ namespace zalreren
             return false;
         }
 
-        private bool isTouchColorObject(GameObject touched) {
+        private bool isTouchCardObject(GameObject touched) {
             for (int i = 0; i < cardArray.Length; i++)
             {
 				if(touched == null){
